@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Cycles through three refusal messages each time the dark mode toggle is pressed, showing each
+/// for four seconds.
+/// </summary>
+public class DarkModeController : MonoBehaviour
+{
+    public GameObject text;
+    private int S;
+    public void ShowDMText()
+    {
+        // S starts at 0, so the first press shows message 1 and the fourth press wraps back to it.
+        S++;
+        if(S > 3)
+        {
+            S = 1;
+        }
+        switch(S)
+        {
+            case 1:
+                text.GetComponent<TMPro.TextMeshProUGUI>().SetText("Sorry, something is stopping this from being disabled.");
+                break;
+            case 2:
+                text.GetComponent<TMPro.TextMeshProUGUI>().SetText("Let's be real, you don't want this disabled.");
+                break;
+            case 3:
+                text.GetComponent<TMPro.TextMeshProUGUI>().SetText("To protect your health you cannot change this value.");
+                break;
+        }
+        text.gameObject.SetActive(true);
+        // Each press starts a new hide coroutine, so a quick second press can be hidden by the
+        // first press's timer.
+        StartCoroutine(HideDMText());
+    }
+
+    IEnumerator HideDMText()
+    {
+        yield return new WaitForSeconds(4f);
+        text.SetActive(false);
+        yield return null;
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Links a dungeon spawn point to the barrier that DungeonSpawner reactivates there.
+ */
+using UnityEngine;
+
+public class DungeonBarrier : MonoBehaviour
+{
+    public GameObject barrier;
+}
