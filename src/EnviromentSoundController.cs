@@ -117,7 +117,7 @@ public class EnviromentSoundController : MonoBehaviour
         StopEnviroment(EnviromentSwitch);
         StopMusic();
 
-        if (difficulty == Difficulty.easy)
+        if (difficulty == Difficulty.Easy)
         {
             AkSoundEngine.SetSwitch("dungeon_difficulty", "easy", gameObject);
         }
@@ -132,7 +132,7 @@ public class EnviromentSoundController : MonoBehaviour
         NeedMusic = false;
     }
 
-    public void StopBossMusic(bool victory, bool temp = false)
+    public void StopBossMusic(bool victory = false, bool temp = false)
     {
         if(victory)
         {

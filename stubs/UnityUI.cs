@@ -1,0 +1,215 @@
+// Stand-in for Unity UI (UnityEngine.UI) and its EventSystems (UnityEngine.EventSystems).
+// Not the UI package: nothing is drawn or laid out. Components keep plain state (sprite, colour,
+// fill, interactable, values); the EventSystem keeps the selection, and buttons are clicked by the host.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem currentField;
+        public static EventSystem current
+        {
+            get => currentField != null ? currentField : (currentField = FindObjectOfType<EventSystem>());
+            set => currentField = value;
+        }
+        GameObject selected;
+        public GameObject firstSelectedGameObject;
+        public bool sendNavigationEvents = true;
+        public GameObject currentSelectedGameObject => selected;
+
+        void OnEnable() { if (currentField == null) currentField = this; }
+
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, null);
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (this.selected == selected) return;
+            var old = this.selected;
+            this.selected = selected;
+            if (old != null) Send<IDeselectHandler>(old, h => h.OnDeselect(new BaseEventData(this)));
+            if (selected != null) Send<ISelectHandler>(selected, h => h.OnSelect(new BaseEventData(this)));
+        }
+
+        /// <summary>Each frame the selected object's handlers hear OnUpdateSelected, as in Unity.</summary>
+        void Update()
+        {
+            if (selected != null && selected.activeInHierarchy)
+                Send<IUpdateSelectedHandler>(selected, h => h.OnUpdateSelected(new BaseEventData(this) { selectedObject = selected }));
+        }
+
+        static void Send<T>(GameObject go, System.Action<T> call)
+        {
+            foreach (var h in go.GetComponents<T>()) if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h);
+        }
+
+        /// <summary>Nothing is drawn, so the pointer hits what the host names under it.</summary>
+        public static readonly List<GameObject> PointerOver = new List<GameObject>();
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (var go in PointerOver) if (go != null && go.activeInHierarchy) raycastResults.Add(new RaycastResult { gameObject = go });
+        }
+    }
+
+    /// <summary>Passes pointer events on to the entries' listeners; here it keeps the last one seen.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+    {
+        public BaseEventData lastEvent;
+        public virtual void OnPointerEnter(PointerEventData eventData) => lastEvent = eventData;
+        public virtual void OnPointerExit(PointerEventData eventData) => lastEvent = eventData;
+    }
+
+    public struct RaycastResult { public GameObject gameObject; }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+        public GameObject selectedObject;
+    }
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position, delta, scrollDelta;
+        public GameObject pointerEnter;
+    }
+    public class AxisEventData : BaseEventData { public AxisEventData(EventSystem e) : base(e) { } public Vector2 moveVector; }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.EventSystems;
+
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+    public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Type type;
+        public float fillAmount = 1f;
+        public bool preserveAspect;
+        public Material material;
+    }
+
+    public class RawImage : MaskableGraphic { public Texture texture; }
+
+    public class Text : MaskableGraphic { public string text = ""; public int fontSize = 14; }
+
+    public struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public Mode mode;
+        public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Navigation navigation = new Navigation { mode = Navigation.Mode.Automatic };
+        public Graphic targetGraphic;
+        public ColorBlock colors = ColorBlock.defaultColorBlock;
+        public bool IsInteractable() => interactable && enabled;
+        public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
+    }
+
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f), selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f };
+    }
+
+    public class Button : Selectable
+    {
+        public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        /// <summary>The host's click: only an active, interactable button runs its listeners.</summary>
+        public bool Click()
+        {
+            if (!isActiveAndEnabled || !interactable) return false;
+            onClick.Invoke();
+            return true;
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
+        bool on;
+        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+        public void SetIsOnWithoutNotify(bool value) => on = value;
+    }
+    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue = 0, maxValue = 1;
+        public bool wholeNumbers;
+        float v;
+        public float value { get => v; set { float c = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue); if (c == v) return; v = c; onValueChanged.Invoke(c); } }
+        public float normalizedValue { get => maxValue == minValue ? 0 : (v - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public Direction direction;
+        public float size = 0.2f;
+        float v;
+        public float value { get => v; set => v = Mathf.Clamp01(value); }
+    }
+
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+    {
+        public RectTransform content, viewport;
+        public bool horizontal, vertical = true;
+        public Scrollbar verticalScrollbar;
+        public Vector2 normalizedPosition = new Vector2(0, 1);
+        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition = new Vector2(normalizedPosition.x, Mathf.Clamp01(value)); }
+        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition = new Vector2(Mathf.Clamp01(value), normalizedPosition.y); }
+        public bool dragging;
+        public void OnBeginDrag(PointerEventData eventData) => dragging = true;
+        public void OnDrag(PointerEventData eventData) { if (dragging && content != null && content.rect.height > 0) verticalNormalizedPosition -= eventData.delta.y / content.rect.height; }
+        public void OnEndDrag(PointerEventData eventData) => dragging = false;
+        public void OnScroll(PointerEventData eventData) { if (content != null && content.rect.height > 0) verticalNormalizedPosition += eventData.scrollDelta.y / content.rect.height; }
+    }
+
+    public class Mask : UIBehaviour { }
+    public class CanvasScaler : UIBehaviour { }
+    public class GraphicRaycaster : UIBehaviour { }
+    public class LayoutGroup : UIBehaviour { }
+    public class VerticalLayoutGroup : LayoutGroup { }
+    public class HorizontalLayoutGroup : LayoutGroup { }
+    public class GridLayoutGroup : LayoutGroup { }
+    public class ContentSizeFitter : UIBehaviour { }
+}
