@@ -107,9 +107,16 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
+            DestroyDue();
+            ProcessSceneLoad();
+            // A copy that destroys itself in Awake, as a duplicate singleton does, is gone before its Start.
+            DestroyDue();
+        }
+
+        static void DestroyDue()
+        {
             foreach (var p in pendingDestroy.ToList())
                 if (p.at <= Time.time) { pendingDestroy.Remove(p); Object.DestroyNow(p.obj); }
-            ProcessSceneLoad();
         }
 
         internal static List<Behaviour> Behaviours()
