@@ -298,7 +298,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] types) : this(name, false) { foreach (var t in types) AddComponent(t); }
+        public GameObject(string name, params Type[] types) : this(name, types.Contains(typeof(RectTransform))) { foreach (var t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t); }
         internal GameObject(string name, bool rect)
         {
             this.name = name;

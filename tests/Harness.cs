@@ -37,6 +37,15 @@ public static class Harness
         Host.Frames(2);
     }
 
+    /// <summary>A new game in the slot, loaded into the game scene the way the title loads it.</summary>
+    public static void NewGame(int slot = 1)
+    {
+        Title();
+        GameControl.control.NewGame(slot);
+        LevelManager.lm.LoadToLevel(slot, 1);
+        Host.Seconds(1.5f);
+    }
+
     /// <summary>Puts both DLC files in place; only tests may do this.</summary>
     public static void PlaceDlc(string dlcScenePath = "Assets/DLC/Grat.unity")
     {
