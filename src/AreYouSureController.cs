@@ -68,6 +68,7 @@ public class AreYouSureController : MonoBehaviour
 
     public void DeleteAreYouSure(bool yes)
     {
+        mainMenuBackController.busy = false;
         if (yes)
         {
             GameControl.control.DeleteGame(filetodelete);

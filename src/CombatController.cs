@@ -665,8 +665,9 @@ public class CombatController : MonoBehaviour
                     ESC.SetBossStage("slow");
                 }
                 // After 45 s of combat time outside stage three, a rage boss turns the crit
-                // colour, and from then on the damage it deals to the player is doubled.
-                if(rageFight && combatTime > rageTimer && stage != BossStage.Three)
+                // colour, and from then on the damage it deals to the player is doubled. Not once
+                // the fight is over, so a flee or a loss keeps the colour it just restored.
+                if(rageFight && combatTime > rageTimer && stage != BossStage.Three && !done)
                 {
                     enemy.GetComponent<SpriteRenderer>().color = slashCrit;
                     rage = true;

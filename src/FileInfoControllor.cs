@@ -93,7 +93,7 @@ public class FileInfoControllor : MonoBehaviour
                         // Make a game object
                         var newSprite = GameObject.Instantiate(cheivoPre, chievos.transform, false);
                         newSprite.name = ach;
-                        newSprite.GetComponent<Image>().sprite = AchievementsGO.GetComponent<AchievementsController>().GetAchievementSprite(ach);
+                        newSprite.GetComponent<Image>().sprite = AchievementsGO.GetComponent<MainMenuAchievementsController>().GetAchievementSprite(ach);
                     }
                 }
             }

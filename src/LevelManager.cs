@@ -25,6 +25,7 @@ public class LevelManager : MonoBehaviour
 
     private Vector3 lastMouse;
     private bool loading;
+    private int loadingFile;
 
     void Awake()
     {
@@ -119,9 +120,12 @@ public class LevelManager : MonoBehaviour
             yield return null;
         }
 
-        // Read once before the load so the new scene's Start methods see this slot's data, and
-        // again below once its objects exist, to hide collected pickups and unlock their lore.
+        // Read once before the load so the new scene's Awake methods see this slot's data, and
+        // again once its objects exist and before their Start methods, to hide collected pickups
+        // and unlock their lore before anything else hides a pickup.
         GameControl.control.Load(file);
+        loadingFile = file;
+        SceneManager.sceneLoaded += LoadIntoScene;
         Time.timeScale = 1f;
         if (mode == 2)
         {
@@ -133,10 +137,15 @@ public class LevelManager : MonoBehaviour
         }
         yield return null;
 
-        GameControl.control.Load(file);
         GameControl.control.MainScene = true;
         FadeIn();
         loading = false;
+    }
+
+    void LoadIntoScene(Scene scene, LoadSceneMode mode)
+    {
+        SceneManager.sceneLoaded -= LoadIntoScene;
+        GameControl.control.Load(loadingFile);
     }
 
     IEnumerator FadingToLevel(int level)

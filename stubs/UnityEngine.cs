@@ -51,6 +51,7 @@ namespace UnityEngine
             Input.Reset();
             Application.isQuitting = false;
             UnityEngine.EventSystems.EventSystem.current = null;
+            SceneManagement.SceneManager.ClearLoaded();
         }
 
         /// <summary>Loads a registered scene at once, as the engine does at startup.</summary>
@@ -66,6 +67,7 @@ namespace UnityEngine
                 if (go.transform.parent == null && !go.keep) go.DestroyNow();
             ActiveScene = index;
             Build(scenes[index].build);
+            SceneManagement.SceneManager.RaiseLoaded();
         }
 
         public static void Frames(int count, float dt = 1 / 60f) { for (int i = 0; i < count; i++) Frame(dt); }
@@ -481,7 +483,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var co = new Coroutine { routine = routine };
-            if (!isActiveAndEnabled) { co.done = true; return co; }
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                co.done = true;
+                return co;
+            }
             routines.Add(co);
             Advance(co);
             return co;
@@ -1210,6 +1217,10 @@ namespace UnityEngine.SceneManagement
                 if (s.Value.path == sceneName || System.IO.Path.GetFileNameWithoutExtension(s.Value.path) == sceneName) { Host.pendingScene = s.Key; return; }
             throw new ArgumentException("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
         }
+        /// <summary>Heard once a loaded scene's objects have had Awake and OnEnable, before any Start.</summary>
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        internal static void RaiseLoaded() => sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
+        internal static void ClearLoaded() => sceneLoaded = null;
         public static Scene GetActiveScene()
         {
             var found = Host.scenes.TryGetValue(Host.ActiveScene, out var s);
@@ -1222,6 +1233,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public class UnityEvent
     {

@@ -55,12 +55,20 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>Passes pointer events on to the entries' listeners; here it keeps the last one seen.</summary>
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, Select = 9, Deselect = 10 }
+
+    /// <summary>Passes pointer and selection events on to the entries' listeners and keeps the last one seen.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+        public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+        public List<Entry> triggers = new List<Entry>();
         public BaseEventData lastEvent;
-        public virtual void OnPointerEnter(PointerEventData eventData) => lastEvent = eventData;
-        public virtual void OnPointerExit(PointerEventData eventData) => lastEvent = eventData;
+        void Execute(EventTriggerType id, BaseEventData e) { lastEvent = e; foreach (var t in triggers.ToList()) if (t.eventID == id) t.callback.Invoke(e); }
+        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
+        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
+        public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
+        public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
     }
 
     public struct RaycastResult { public GameObject gameObject; }
