@@ -218,6 +218,7 @@ public partial class GameScene
         pum.StatsWrapGO = ProgressGO;
         pum.RegionWrapGO = RegionStats;
         pum.cam = MainCamera;
+        pum.map = WorldMap;
         pum.arrow = arrow;
         pum.arrowPanel = ArrowPanel;
         pum.ArrowPanelWrap = ArrowPanelWrap;

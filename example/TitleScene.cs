@@ -229,6 +229,7 @@ public partial class TitleScene
         var b = Btn(name, MainMenuPanel);
         b.gameObject.AddComponent<SelectGameObjectFixer>();
         b.gameObject.AddComponent<ButtonHoverFix>();
+        b.gameObject.AddComponent<Animator>().StateBehaviours.Add(ScriptableObject.CreateInstance<ButtonAnimFix>());
         if (menu != null) b.onClick.AddListener(() => MenuButtons.OpenMenu(menu));
         return b;
     }

@@ -12,6 +12,7 @@ public class PickUpManager : MonoBehaviour
     public GameObject UIManagerGO;
     public GameObject StatsWrapGO;
     public GameObject cam;
+    public GameObject map;
     public GameObject arrow;
     public GameObject arrowPanel;
     public GameObject ArrowPanelWrap;
@@ -1073,6 +1074,9 @@ public class PickUpManager : MonoBehaviour
     /// </summary>
     public void EVChangeColors(bool on)
     {
+        // The map and the camera go gray for as long as the colours are tinted.
+        map.GetComponent<MapShaderSwitcher>().EVUpdateShader(on);
+        cam.GetComponent<GrayscaleReplacement>().enabled = on;
         if (on == true)
         {
             Tracker.GetComponent<Image>().color = glow50;

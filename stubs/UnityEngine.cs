@@ -1093,6 +1093,11 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => Ints[name] = value;
         public int GetInteger(string name) => Ints.TryGetValue(name, out var v) ? v : 0;
         public void Play(string state) => Triggers.Add(state);
+        /// <summary>The state machine behaviours on the controller's states.</summary>
+        public readonly List<StateMachineBehaviour> StateBehaviours = new List<StateMachineBehaviour>();
+        public T GetBehaviour<T>() where T : StateMachineBehaviour => StateBehaviours.OfType<T>().FirstOrDefault();
+        /// <summary>The host's part: the current state ends, as a transition out of it would.</summary>
+        public void ExitState(int layerIndex = 0) { foreach (var b in StateBehaviours.ToList()) b.OnStateExit(this, new AnimatorStateInfo(), layerIndex); }
     }
 
     // Physics 2D, plain: bodies move by their velocity each physics step; contacts come from the host.

@@ -431,8 +431,14 @@ public class CombatTests
         // confuse: each direction counts as its opposite.
         bc.confuse = true;
         Touch(S.Boss);
-        Push("l", (Prompt("l") + 2) % 4);
-        Assert.True(BossBar.currentHP < 40000);
+        for (int i = 0; i < 16; i++)
+        {
+            string stick = i < 8 ? "l" : "r";
+            int hp0 = BossBar.currentHP;
+            Push(stick, (Prompt(stick) + 2) % 4);
+            Assert.True(BossBar.currentHP < hp0);
+        }
+        Assert.Equal(1f, Fill(PlayerBar).fillAmount);
         Push("l", Prompt("l"));
         Assert.True(Fill(PlayerBar).fillAmount < 1f);
         Flee();
@@ -550,7 +556,7 @@ public class CombatTests
     }
 
     static GameObject Node(int tree, string name) => S.Trees[tree].transform.Find("Nodes/" + name).gameObject;
-    static void Learn(int tree, string name) { Node(tree, name).GetComponent<Button>().Click(); Host.Frame(); }
+    static void Learn(int tree, string name) { Host.Frame(); Node(tree, name).GetComponent<Button>().Click(); Host.Frame(); }
     static string InfoText(string child) => S.SkillInfo.transform.Find(child).GetComponent<TextMeshProUGUI>().text;
     static void OpenSkills()
     {
@@ -586,6 +592,7 @@ public class CombatTests
         S.EventSystem.SetSelectedGameObject(null);
         Assert.Equal("Skills", InfoText("Title"));
         Assert.False(S.SkillInfo.transform.Find("Cost").gameObject.activeSelf);
+        Assert.False(S.SkillInfo.transform.Find("PITRequired").gameObject.activeSelf);
 
         Learn(0, "Swift Feet");
         Assert.False(feet.learned);

@@ -430,6 +430,11 @@ public class TitleTests
         Assert.Same(S.LoadSlots[2].gameObject, EventSystem.current.currentSelectedGameObject);
         S.ExitButton.GetComponent<ButtonHoverFix>().OnPointerExit(data);
         Assert.Null(EventSystem.current.currentSelectedGameObject);
+        // Leaving a button's state clears a leftover Highlighted trigger.
+        var anim = S.ExitButton.GetComponent<Animator>();
+        anim.SetTrigger("Highlighted");
+        anim.ExitState();
+        Assert.DoesNotContain("Highlighted", anim.Triggers);
         // With a controller in use, an opened notice takes the focus.
         Input.SetAxis("Vertical", 1); Host.Frame(); Input.SetAxis("Vertical", 0);
         S.MissingDLC.SetActive(true);

@@ -298,8 +298,12 @@ public class WorldTests
         Assert.Equal(PUM.glow, frog.color);
         Assert.Equal(PUM.glow, mat.color);
         Assert.Equal(PUM.glow50, tracker.color);
+        Assert.Equal("Gray", S.WorldMap.GetComponent<SpriteRenderer>().material.name);
+        Assert.Equal("Grayscale", S.MainCamera.GetComponent<Camera>().replacementShader.name);
         Input.Release("EagleVision");
         Host.Frame();
+        Assert.NotEqual("Gray", S.WorldMap.GetComponent<SpriteRenderer>().material.name);
+        Assert.Null(S.MainCamera.GetComponent<Camera>().replacementShader);
         Assert.Equal(PUM.white, frog.color);
         Assert.Equal(PUM.white50, tracker.color);
     }
