@@ -126,6 +126,11 @@ public partial class GameScene
 
         // The HUD canvas.
         HUDCanvas = new GameObject("HUDCanvas", typeof(RectTransform));
+        // The controls hint fades once it has been shown for its time.
+        var hint = Child("ControlsHint", HUDCanvas, true);
+        var hintTimer = hint.AddComponent<FadeOutTimer>();
+        hintTimer.animator = hint.AddComponent<Animator>();
+        hintTimer.child = Child("Hint", hint, true);
         UIManagerGO = Child("UIManager", HUDCanvas, true);
         var uim = UIManagerGO.AddComponent<UIManager>();
         PickUpManagerGO = new GameObject("PickUps");
@@ -495,6 +500,9 @@ public partial class GameScene
         Files = smm.Files = Child("Files", LoadPanel, true);
         var icon = Img("ChievoIcon", Child("ChievoPrefabs", LoadPanel, true));
         icon.transform.parent.gameObject.SetActive(false);
+        // The slot summaries take their icons from the title's icon map, as on the title.
+        var iconMap = icon.transform.parent.gameObject.AddComponent<MainMenuAchievementsController>();
+        foreach (var f in typeof(MainMenuAchievementsController).GetFields()) f.SetValue(iconMap, Spr("chievos_" + f.Name));
         FileButtons = new Button[3];
         for (int i = 1; i <= 3; i++)
         {
@@ -503,7 +511,7 @@ public partial class GameScene
             FileButtons[i - 1] = file.AddComponent<Button>();
             FileButtons[i - 1].onClick.AddListener(() => smm.OngoingLoad(slot));
             var fic = file.AddComponent<FileInfoControllor>();
-            fic.AchievementsGO = AchievementsGO;
+            fic.AchievementsGO = iconMap.gameObject;
             fic.title = Tmp("Title", file, "").gameObject;
             Child("NGP", fic.title, true).SetActive(false);
             fic.time = Tmp("Time", file, "").gameObject;

@@ -17,9 +17,8 @@ public partial class GameScene
 
     void BuildDungeons()
     {
-        var chievos = AchievementsGO;
-        var cam = MainCamera;
-        if (cam.GetComponent<CameraShake>() == null) cam.AddComponent<CameraShake>();
+        // Hits in a boss fight's last stage shake the camera.
+        MainCamera.AddComponent<CameraShake>();
 
         // Templates, kept under an inactive holder.
         Prefabs = new GameObject("Prefabs");
@@ -27,15 +26,10 @@ public partial class GameScene
         var blink = Child("Blink", Prefabs);
         blink.AddComponent<SpriteRenderer>();
         blink.AddComponent<DamageBlinkCD>();
-        var blinkSprite = new Sprite { name = "blink" };
-        if (Player.GetComponent<TakeDamage>() == null)
-        {
-            var ptd = Player.AddComponent<TakeDamage>();
-            ptd.blink = blink;
-            ptd.blinkType = blinkSprite;
-        }
-        BeastPF = Enemy("Beast", Difficulty.Hard, blink, blinkSprite);
-        SlimePF = Enemy("Slime", Difficulty.Easy, blink, blinkSprite);
+        // Whatever takes hits blinks: the player, the enemies, the chests and the bosses.
+        Blinks(Player);
+        BeastPF = Enemy("Beast", Difficulty.Hard);
+        SlimePF = Enemy("Slime", Difficulty.Easy);
 
         var healthBar = Child("HealthBar", Prefabs);
         var bar = Child("Bar", healthBar);
@@ -108,14 +102,35 @@ public partial class GameScene
         // Fights in dungeons run on the object that holds the spawned enemies; bosses on their own.
         var world = new GameObject("Combat");
         DungeonEnemies = Child("DungeonEnemies", world);
-        Combat(DungeonEnemies, CombatUI, healthBar, popup, slash, input, leftArrow, rightArrow, leftArrows, rightArrows, fleeFill, chievos);
         Bosses = Child("Bosses", world);
-        Combat(Bosses, CombatUI, healthBar, popup, slash, input, leftArrow, rightArrow, leftArrows, rightArrows, fleeFill, chievos);
+        foreach (var go in new[] { DungeonEnemies, Bosses })
+        {
+            var cc = go.AddComponent<CombatController>();
+            cc.PickUpManagerGO = PickUpManagerGO;
+            cc.player = Player;
+            cc.combatUI = CombatUI;
+            cc.healthBar = healthBar;
+            cc.UIManagerGO = UIManagerGO;
+            cc.DamagePopup = popup;
+            cc.bossHealthBar = BossHP;
+            cc.combatInput = input;
+            cc.slash = slash;
+            cc.cam = MainCamera;
+            cc.bossDefeatedGO = BossBanner;
+            cc.chievoControllerGO = AchievementsGO;
+            cc.leftArrow = leftArrow.transform;
+            cc.rightArrow = rightArrow.transform;
+            cc.leftArrows = leftArrows.transform;
+            cc.rightArrows = rightArrows.transform;
+            cc.fleeFill = fleeFill;
+            cc.slashCrit = new Color(1, 0.3f, 0.1f);
+            cc.defaultColor = Color.white;
+        }
 
         // Dungeons, far from the overworld.
         DungeonWrap = new GameObject("Dungeons");
-        var easy = Dungeon("Easy Dungeon", Difficulty.Easy, new Vector3(1000, 0), chievos);
-        var hard = Dungeon("Hard Dungeon", Difficulty.Hard, new Vector3(1100, 0), chievos);
+        var easy = Dungeon("Easy Dungeon", Difficulty.Easy, new Vector3(1000, 0));
+        var hard = Dungeon("Hard Dungeon", Difficulty.Hard, new Vector3(1100, 0));
         Dungeons = new[] { easy, hard };
         var dc = DungeonWrap.AddComponent<DungeonController>();
         dc.dungeons = Dungeons;
@@ -144,7 +159,7 @@ public partial class GameScene
         FinalBoss = BossObject("The Lad", new Vector3(-40, 80), 2500000, 1, 100000);
         FinalBoss.GetComponent<BossController>().TheLad = true;
         FinalBoss.GetComponent<BossController>().scale = true;
-        Bosses.AddComponent<BossList>().chievosGO = chievos;
+        Bosses.AddComponent<BossList>().chievosGO = AchievementsGO;
         Bosses.AddComponent<UpdateBossCompletion>().progressGO = ProgressGO;
 
         // HUD counters.
@@ -156,7 +171,14 @@ public partial class GameScene
         BuildSkills();
     }
 
-    GameObject Enemy(string name, Difficulty d, GameObject blink, Sprite blinkSprite)
+    void Blinks(GameObject go)
+    {
+        var td = go.AddComponent<TakeDamage>();
+        td.blink = Prefabs.transform.Find("Blink").gameObject;
+        td.blinkType = Spr("blink");
+    }
+
+    GameObject Enemy(string name, Difficulty d)
     {
         var e = Child(name, Prefabs);
         e.AddComponent<SpriteRenderer>();
@@ -169,38 +191,11 @@ public partial class GameScene
         re.maxMoveTime = 3;
         re.maxDistance = 25;
         re.difficulty = d;
-        var td = e.AddComponent<TakeDamage>();
-        td.blink = blink;
-        td.blinkType = blinkSprite;
+        Blinks(e);
         return e;
     }
 
-    void Combat(GameObject go, GameObject combatUI, GameObject healthBar, GameObject popup, GameObject slash, GameObject input,
-        GameObject leftArrow, GameObject rightArrow, GameObject leftArrows, GameObject rightArrows, Image fleeFill, GameObject chievos)
-    {
-        var cc = go.AddComponent<CombatController>();
-        cc.PickUpManagerGO = PickUpManagerGO;
-        cc.player = Player;
-        cc.combatUI = combatUI;
-        cc.healthBar = healthBar;
-        cc.UIManagerGO = UIManagerGO;
-        cc.DamagePopup = popup;
-        cc.bossHealthBar = BossHP;
-        cc.combatInput = input;
-        cc.slash = slash;
-        cc.cam = MainCamera;
-        cc.bossDefeatedGO = BossBanner;
-        cc.chievoControllerGO = chievos;
-        cc.leftArrow = leftArrow.transform;
-        cc.rightArrow = rightArrow.transform;
-        cc.leftArrows = leftArrows.transform;
-        cc.rightArrows = rightArrows.transform;
-        cc.fleeFill = fleeFill;
-        cc.slashCrit = new Color(1, 0.3f, 0.1f);
-        cc.defaultColor = Color.white;
-    }
-
-    GameObject Dungeon(string name, Difficulty d, Vector3 at, GameObject chievos)
+    GameObject Dungeon(string name, Difficulty d, Vector3 at)
     {
         var go = Child(name, DungeonWrap);
         go.transform.position = at;
@@ -224,11 +219,9 @@ public partial class GameScene
         var tc = chest.AddComponent<TreasureController>();
         tc.player = Player;
         tc.UImanagerGO = UIManagerGO;
-        tc.chievoControllerGO = chievos;
+        tc.chievoControllerGO = AchievementsGO;
         tc.combatGO = DungeonEnemies;
-        var td = chest.AddComponent<TakeDamage>();
-        td.blink = Prefabs.transform.Find("Blink").gameObject;
-        td.blinkType = new Sprite { name = "blink" };
+        Blinks(chest);
         var exit = Child("Exit", go);
         exit.transform.localPosition = new Vector3(0, -2);
         exit.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -255,9 +248,7 @@ public partial class GameScene
         go.transform.position = at;
         go.AddComponent<SpriteRenderer>();
         go.AddComponent<BoxCollider2D>().isTrigger = true;
-        var td = go.AddComponent<TakeDamage>();
-        td.blink = Prefabs.transform.Find("Blink").gameObject;
-        td.blinkType = new Sprite { name = "blink" };
+        Blinks(go);
         var bc = go.AddComponent<BossController>();
         bc.HP = hp;
         bc.Att = att;

@@ -60,9 +60,7 @@ public class CombatTests
     {
         Harness.NewGame();
         Host.TriggerEnter(S.Player, S.Terrain["sand"]);
-        Input.SetAxis("Horizontal", 1);
-        for (int i = 0; i < 20 && S.Encounters.transform.childCount == 0; i++) Host.Seconds(0.5f);
-        Assert.Equal(3, S.Encounters.transform.childCount);
+        WalkUntilEncounter();
         Vector3 at = S.Player.transform.position;
         foreach (Transform e in S.Encounters.transform) Assert.InRange(Vector3.Distance(e.position, at), 1.5f, 9f);
         float walking = PlayerRb.velocity.x;
@@ -113,7 +111,7 @@ public class CombatTests
     static void WalkUntilEncounter()
     {
         Input.SetAxis("Horizontal", 1);
-        for (int i = 0; i < 40 && S.Encounters.transform.childCount == 0; i++) Host.Seconds(0.5f);
+        for (int i = 0; i < 1200 && S.Encounters.transform.childCount == 0; i++) Host.Frame();
         Assert.Equal(3, S.Encounters.transform.childCount);
     }
 

@@ -67,6 +67,11 @@ public class WorldTests
         Assert.Equal(-90f, S.Player.transform.eulerAngles.z - 360, 1);
         Assert.Equal(PlayerAt.x, S.MainCamera.transform.position.x, 3);
         Assert.True(AkSoundEngine.WasPosted("step"));
+        // The controls hint fades after its 20 s on screen.
+        var hint = S.HUDCanvas.transform.Find("ControlsHint").GetComponent<Animator>();
+        Assert.DoesNotContain("TimerDone", hint.Triggers);
+        Host.Seconds(19);
+        Assert.Contains("TimerDone", hint.Triggers);
     }
 
     [Fact]
@@ -601,11 +606,14 @@ public class WorldTests
         Assert.False(indicator.activeSelf);
         Assert.Equal(7, GC.ViewFileInfo(1).Level);
         // The load panel names the slots; a New Game Plus slot without the DLC shows the notice.
+        GC.Achievements.Add("Legendary");
+        GC.Save(false);
         GC.StartNewGamePlus(1, 2);
         GC.Load(1);
         Assert.True(S.LoadButton.Click());
         Assert.True(S.LoadPanel.activeSelf && !S.SystemMain.activeSelf);
         Assert.Equal("Save 1:", S.FileButtons[0].transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("chievos_leg", S.FileButtons[0].transform.Find("Chievos/Legendary").GetComponent<Image>().sprite.name);
         Assert.Equal("Save 3: empty", S.FileButtons[2].transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
         Assert.False(S.FileButtons[2].interactable);
         S.FileButtons[1].Click();
