@@ -274,18 +274,19 @@ public class CombatTests
     {
         Harness.NewGame();
         // Attack 99 stays 99, speed stops at 2 without its notice; from 100 the chest only vanishes.
+        EnterDungeon();
         GC.Attack = 99;
         GC.SkillSpeed = 1.995f;
-        EnterDungeon();
         Touch(Chest);
         Assert.Equal(99, GC.Attack);
         Assert.Equal(2f, GC.SkillSpeed);
         Assert.True(Notified("+1"));
         Assert.False(Notified("Speed Increased!"));
-        GC.Attack = 100;
         Host.AnimationEvent(S.Transition, "TriggerMove");
         ClearNotices();
+        GC.Attack = 1;
         EnterDungeon();
+        GC.Attack = 100;
         Touch(Chest);
         Assert.False(Chest.activeSelf);
         Assert.Equal(100, GC.Attack);
@@ -357,7 +358,7 @@ public class CombatTests
         var vignette = (UnityEngine.Rendering.PostProcessing.Vignette)Object.FindObjectOfType<UnityEngine.Rendering.PostProcessing.PostProcessVolume>().settings[0];
         var cam = S.MainCamera.GetComponent<Camera>();
 
-        while (BossBar.currentHP >= 28000) Hit();
+        for (int i = 0; i < 20 && BossBar.currentHP >= 28000; i++) Hit();
         Assert.Equal("two", AkSoundEngine.Switches["boss_stage"]);
         Host.Seconds(3.1f);
         Assert.Equal(4.2f, cam.orthographicSize, 3);
