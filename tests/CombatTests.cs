@@ -68,6 +68,7 @@ public class CombatTests
         var enemy = S.Encounters.transform.GetChild(0).GetComponent<RandomEncounter>();
         Host.TriggerEnter(enemy.gameObject, S.Player);
         Assert.False(PUM.movement);
+        GC.Load(1);
         Assert.Equal(at.x, GC.PlayerX);
         Assert.Contains("TransitionToDungeon", S.Transition.GetComponent<Animator>().Triggers);
         Input.SetAxis("Horizontal", 0);
@@ -124,6 +125,8 @@ public class CombatTests
         Assert.Equal(0, S.Encounters.transform.childCount);
 
         WalkUntilEncounter();
+        Host.Frame();
+        Assert.NotEqual(Vector2.zero, S.Encounters.transform.GetChild(0).GetComponent<Rigidbody2D>().velocity);
         Host.Seconds(20.1f);
         Assert.False(ec.activeEncounter);
         Assert.Equal(0, S.Encounters.transform.childCount);
@@ -171,7 +174,11 @@ public class CombatTests
         var foeBar = foe.transform.Cast<Transform>().First(t => t.name.StartsWith("HealthBar")).gameObject;
         Assert.Equal(1f, Fill(foeBar).fillAmount);
 
+        // A hit moves the queue up: the second prompt comes to the front.
+        var left = S.CombatUI.transform.Find("LeftArrows");
+        float next = left.GetChild(1).eulerAngles.z;
         Hit("l");
+        Assert.Equal(next, left.GetChild(0).eulerAngles.z);
         Assert.InRange(Popup(), 45, 83);
         Assert.True(Fill(foeBar).fillAmount < 1f);
         Assert.Contains(foe.transform.Cast<Transform>(), t => t.GetComponent<DamageBlinkCD>() != null);
@@ -321,7 +328,10 @@ public class CombatTests
         Assert.Equal("Treasure?", bossBar.bossName.text);
         Hit();
         Assert.True(bossBar.currentHP < chest.HP);
-        for (int i = 0; i < 60 && Chest.activeSelf; i++) Hit();
+        // Some blow is a crit: half again a plain blow's 180-220.
+        int most = 0;
+        for (int i = 0; i < 60 && Chest.activeSelf; i++) { int h = bossBar.currentHP; Hit(); most = Mathf.Max(most, h - bossBar.currentHP); }
+        Assert.True(most > 250);
         Assert.False(Chest.activeSelf);
         Assert.Equal(6, GC.Attack);
         Assert.Equal(0.02f, GC.SkillSpeed, 4);
@@ -365,6 +375,10 @@ public class CombatTests
         Assert.Equal(0.45f, vignette.intensity.value, 3);
         Assert.NotEqual(Vector3.zero, S.MainCamera.GetComponent<MainCameraScript>().offset);
 
+        for (int i = 0; i < 30 && BossBar.currentHP >= 10000; i++) Hit();
+        Host.Seconds(4.1f);
+        Assert.Equal(3f, cam.orthographicSize, 3);
+        Assert.Equal(0.7f, vignette.intensity.value, 3);
         for (int i = 0; i < 30 && S.Boss.activeSelf; i++) Hit();
         Assert.False(S.Boss.activeSelf);
         Assert.Contains(name, GC.BossesDefeated);
@@ -393,15 +407,18 @@ public class CombatTests
     public void TheLadKeepsTheDamageDealtOnItsMillionHPBars()
     {
         Harness.NewGame();
+        // Earlier attempts left 10 HP on the active bar, so the first blow empties it.
+        GC.finalBossDamage = 499990;
         Touch(S.FinalBoss);
         var extra = BossBar.extraBars.transform;
         Assert.True(BossBar.extraBars.activeSelf);
         Assert.True(extra.GetChild(1).GetChild(0).gameObject.activeSelf);
         Assert.False(extra.GetChild(2).GetChild(0).gameObject.activeSelf);
-        Assert.Equal("2500000 / 2500000", BossBar.hpText.text);
+        Assert.Equal("2000010 / 2500000", BossBar.hpText.text);
         Hit(); Hit(); Hit();
+        Assert.False(extra.GetChild(1).GetChild(0).gameObject.activeSelf);
         int dealt = 2500000 - BossBar.currentHP;
-        Assert.True(dealt > 0);
+        Assert.True(dealt > 499990);
         Flee();
         Assert.Equal(dealt, GC.finalBossDamage);
 
@@ -605,7 +622,9 @@ public class CombatTests
         Assert.Equal(0.228f, S.Trees[0].GetComponent<Image>().fillAmount, 3);
         Assert.True(S.Trees[0].transform.Find("Paths/Roll - Swift Feet/Line").gameObject.activeSelf);
         Assert.True(feet.learnable);
+        GC.TreeOneSP = 39;
         Learn(0, "Swift Feet");
+        Assert.Contains("Power Creep", GC.Achievements);
         Assert.Equal(0.5f, GC.SkillSpeed);
         Assert.Equal(0, GC.SkillPoints);
         Assert.False(S.SPReminder.transform.GetChild(0).gameObject.activeSelf);

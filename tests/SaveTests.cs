@@ -117,7 +117,7 @@ public class SaveTests
         var gc = GameControl.control;
         gc.NewGame(1);
         gc.Load(1);
-        gc.Level = 60; gc.Exp = 900000; gc.SkillPoints = 3; gc.TreeTwoSP = 5; gc.Attack = 0; gc.MonstersDefeated = -2;
+        gc.Level = 60; gc.Exp = 900000; gc.SkillPoints = 3; gc.TreeTwoSP = 5; gc.Attack = 7; gc.MonstersDefeated = 12;
         gc.SkillsUnlocked.Add("Roll"); gc.Achievements.Add("No More Distractions"); gc.collected.Add("Old Beacon");
         gc.BossesDefeated.Add("Wyrm"); gc.LoreViewed.Add("Old Beacon"); gc.BeaconsC = 8; gc.PercentCompletion = 100;
         gc.Save(false);
@@ -126,7 +126,7 @@ public class SaveTests
         gc.Load(2);
         Assert.True(gc.NewGamePlus && gc.intro);
         Assert.Equal((60, 900000, 2130000, 900000f), (gc.Level, gc.Exp, gc.ExpToLevel, gc.PrevLevel));
-        Assert.Equal((3, 5, 1, 0), (gc.SkillPoints, gc.TreeTwoSP, gc.Attack, gc.MonstersDefeated));
+        Assert.Equal((3, 5, 7, 12), (gc.SkillPoints, gc.TreeTwoSP, gc.Attack, gc.MonstersDefeated));
         Assert.Equal(new[] { "Roll" }, gc.SkillsUnlocked);
         Assert.Equal(new[] { "No More Distractions" }, gc.Achievements);
         Assert.Empty(gc.collected);

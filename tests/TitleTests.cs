@@ -56,7 +56,7 @@ public class TitleTests
     public void T2_LoadMenuSummarisesSlotsAndLoadsOne()
     {
         Harness.Title();
-        Save(1, 7, 3725, 40, false, "Triple Digits", "Legendary");
+        Save(1, 7, 4385, 40, false, "Triple Digits", "Legendary");
         Save(3, 12, 360000, 5, true, "No More Distractions");
         Restart();
         Assert.True(S.LoadButton.Click());
@@ -64,7 +64,7 @@ public class TitleTests
         var s1 = S.LoadSlots[0];
         Assert.Equal("Save 1:", Text(s1, "title"));
         Assert.Equal("Lv 7", Text(s1, "level"));
-        Assert.Equal("01:02", Text(s1, "time"));
+        Assert.Equal("01:13", Text(s1, "time"));
         Assert.Equal("40 % ", Text(s1, "percent"));
         var icons = s1.transform.Find("chievos");
         Assert.Equal(new[] { "Triple Digits", "Legendary" }, icons.Cast<Transform>().Select(c => c.name));
@@ -281,6 +281,8 @@ public class TitleTests
         S.WindowDropdown.value = 0; S.WindowDropdown.value = 2;
         Assert.Equal(FullScreenMode.MaximizedWindow, Screen.fullScreenMode);
         Assert.Equal(3, PlayerPrefs.GetInt("Window Mode"));
+        S.HUDDropdown.value = 1;
+        Assert.Equal(1, PlayerPrefs.GetInt("HUD"));
         S.ResolutionDropdown.value = 0;
         Assert.Equal(1280, Screen.width);
         Assert.Equal(FullScreenMode.MaximizedWindow, Screen.fullScreenMode);
@@ -473,12 +475,16 @@ public class TitleTests
     public void T8_AchievementIconsAndExit()
     {
         Harness.Title();
-        Save(1, 3, 0, 0, false, "Environment Skipper", "!", "Farewell to a Legend");
+        Save(1, 3, 0, 0, false, "Environment Skipper", "!", "Farewell to a Legend", "Anticlimactic", "Triple Digits", "No More Distractions",
+            "Priorities", "Quintessential", "The True Experience", "Perfect Relationships", "What A View", "Legendary", "Impossible Odds",
+            "Jump Quest Master", "Mask Collector", "The Best Animals", "For The Grind", "Power Creep", "Exploitable", "Master of Loading Screens", "Counterfeit Decisions");
         Assert.True(S.LoadButton.Click());
         Press("Cancel");
         Assert.True(S.LoadButton.Click());
         var icons = S.LoadSlots[0].transform.Find("chievos");
-        Assert.Equal(3, icons.childCount);
+        Assert.Equal(21, icons.childCount);
+        // Each known name has its own icon.
+        Assert.Equal(20, icons.Cast<Transform>().Select(c => c.GetComponent<Image>().sprite).Where(x => x != null).Distinct().Count());
         Assert.Equal("chievos_fasttravel", icons.GetChild(0).GetComponent<Image>().sprite.name);
         Assert.Equal("chievos_lore", icons.GetChild(1).GetComponent<Image>().sprite.name);
         Assert.Null(icons.GetChild(2).GetComponent<Image>().sprite);

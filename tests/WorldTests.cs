@@ -515,8 +515,9 @@ public class WorldTests
         Harness.NewGame();
         Host.TriggerEnter(S.Player, S.FastTravelPoints["village"]);
         Host.TriggerEnter(S.Player, S.FastTravelPoints["village"]);
+        GC.FastTravelPoints = null;
+        GC.Load(1);
         Assert.Equal(new[] { "village" }, GC.FastTravelPoints);
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "savegame1.dat")));
         Press("Pause");
         S.HeaderButtons[4].Click();
         S.FastTravelButton.Click();
@@ -686,11 +687,10 @@ public class WorldTests
         Assert.False(S.PopUpGO.activeSelf);                  // no name before the intro
         GC.intro = true;
         GC.DesertC = 1;
+        GC.ForestC = 1;
         Host.TriggerEnter(S.Player, forest);
         Assert.Equal("forest", AkSoundEngine.Switches["enviroments"]);
         Assert.Equal("Arrogania", S.PopUpText.text);
-        GC.ForestC = 1;
-        S.Player.GetComponent<EnviromentSoundController>().UpdateRegionCompletion();
         Assert.Equal(Mathf.RoundToInt(100f / PUM.ForestMax), AkSoundEngine.RTPCs["Completion"]);
         // The music timer posts the music within 10 seconds; its end starts the timer again.
         AkSoundEngine.Posted.Clear();
@@ -789,6 +789,10 @@ public class WorldTests
         var ac = S.AchievementsGO.GetComponent<AchievementsController>();
         Assert.Equal("chievos_dungeon", ac.GetAchievementSprite("Are All Of These A Circle?").name);
         Assert.Equal("chievo_smiley", ac.GetAchievementSprite("It Wasn't Funny The First Time").name);
+        // With the DLC and no New Game Plus save yet, finishing the main quests points to it.
+        GC.MainQuestsC = PUM.MainQuestsMax;
+        ac.UpdateAchievements();
+        Assert.Contains("notify", S.NgpNotif.GetComponent<Animator>().Triggers);
 
         // One file missing: no DLC, and the icons fall back.
         Harness.Fresh();
