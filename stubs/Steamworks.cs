@@ -7,10 +7,8 @@ namespace Steamworks
     public static class SteamUserStats
     {
         public static readonly HashSet<string> Unlocked = new HashSet<string>();
-        public static int StoreCount;
         public static bool SetAchievement(string name) => Unlocked.Add(name) || true;
         public static bool GetAchievement(string name, out bool achieved) { achieved = Unlocked.Contains(name); return true; }
-        public static bool ClearAchievement(string name) => Unlocked.Remove(name) || true;
-        public static bool StoreStats() { StoreCount++; return true; }
+        public static bool StoreStats() => true;
     }
 }

@@ -24,8 +24,6 @@ namespace TMPro
         public class OptionData
         {
             public string text;
-            public Sprite image;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
         public class DropdownEvent : UnityEvent<int> { }
@@ -46,7 +44,6 @@ namespace TMPro
                 onValueChanged.Invoke(c);
             }
         }
-        public void SetValueWithoutNotify(int input) { v = input; RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); v = 0; RefreshShownValue(); }
         public void AddOptions(List<string> texts) { foreach (var t in texts) options.Add(new OptionData(t)); RefreshShownValue(); }
         public void RefreshShownValue() { if (captionText != null) captionText.text = v < options.Count ? options[v].text : ""; }
@@ -55,7 +52,7 @@ namespace TMPro
         /// template and one "Item i: text" toggle per option, with a "Scrollbar" beside it.</summary>
         public void Show()
         {
-            if (!IsInteractable() || transform.Find("Dropdown List") != null) return;
+            if (!interactable || transform.Find("Dropdown List") != null) return;
             var list = new GameObject("Dropdown List", true);
             list.transform.SetParent(transform, false);
             var viewport = new GameObject("Viewport", true);

@@ -101,7 +101,7 @@ namespace UnityEngine
             foreach (var go in objects.ToList())
             {
                 var rb = go.GetComponent<Rigidbody2D>();
-                if (rb != null && go.activeInHierarchy && rb.simulated)
+                if (rb != null && go.activeInHierarchy)
                     go.transform.position += (Vector3)(rb.velocity * Time.fixedDeltaTime);
             }
             Time.deltaTime = dt;
@@ -147,8 +147,6 @@ namespace UnityEngine
         {
             foreach (var c in go.components.ToList()) if (c is Behaviour b && b.isActiveAndEnabled) b.Send(method);
         }
-
-        public static GameObject Find(string name) => objects.FirstOrDefault(o => o.name == name && !o.destroyed);
     }
 
     public class Object
@@ -168,7 +166,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && destroyed);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public int GetInstanceID() => GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -277,15 +274,9 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName; public string menuName; public int order; }
 
     public class GameObject : Object
@@ -298,7 +289,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] types) : this(name, types.Contains(typeof(RectTransform))) { foreach (var t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t); }
         internal GameObject(string name, bool rect)
@@ -359,11 +349,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t && !c.destroyed) return t; return default; }
-        public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
         internal void DestroyNow()
         {
@@ -378,25 +365,8 @@ namespace UnityEngine
             Host.objects.Remove(this);
         }
 
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                var parts = name.Trim('/').Split('/');
-                foreach (var go in Host.objects.ToList())
-                    if (go.name == parts[0] && go.transform.parent == null && go.activeInHierarchy)
-                    {
-                        var t = go.transform.Find(string.Join("/", parts.Skip(1)));
-                        if (parts.Length == 1) return go;
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
-            return Host.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
-        }
+        public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
-        public static GameObject FindWithTag(string tag) => Host.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -409,11 +379,8 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -467,14 +434,11 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal object waiting;
-        internal float waitUntil, waitUntilReal;
+        internal float waitUntil;
         internal bool done;
     }
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -505,7 +469,6 @@ namespace UnityEngine
             if (!more) { co.done = true; routines.Remove(co); return; }
             co.waiting = co.routine.Current;
             if (co.waiting is WaitForSeconds w) co.waitUntil = Time.time + w.seconds;
-            if (co.waiting is WaitForSecondsRealtime r) co.waitUntilReal = Time.realtimeSinceStartup + r.seconds;
             if (co.waiting is IEnumerator nested) co.waiting = StartCoroutine(nested);
         }
 
@@ -515,15 +478,10 @@ namespace UnityEngine
             {
                 if (co.done || !isActiveAndEnabled) continue;
                 if (co.waiting is WaitForSeconds && Time.time < co.waitUntil) continue;
-                if (co.waiting is WaitForSecondsRealtime && Time.realtimeSinceStartup < co.waitUntilReal) continue;
                 if (co.waiting is Coroutine inner && !inner.done) continue;
                 Advance(co);
             }
         }
-
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-        IEnumerator InvokeLater(string methodName, float time) { yield return new WaitForSeconds(time); Send(methodName); }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -545,8 +503,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
         public void SetSiblingIndex(int index) { if (parentField == null) return; parentField.children.Remove(this); parentField.children.Insert(Math.Min(index, parentField.children.Count), this); }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
 
@@ -588,10 +544,6 @@ namespace UnityEngine
             set => localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -600,52 +552,32 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
-        public void Translate(Vector3 translation) => position += translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        public void LookAt(Transform target) => rotation = Quaternion.FromToRotation(Vector3.forward, target.position - position);
 
-        internal T GetComponentInChildrenImpl<T>(bool includeInactive)
-        {
-            if (!includeInactive && !gameObject.activeInHierarchy) return default;
-            var own = gameObject.GetComponent<T>();
-            if (own != null) return own;
-            foreach (var c in children) { var r = c.GetComponentInChildrenImpl<T>(includeInactive); if (r != null) return r; }
-            return default;
-        }
-        public new T GetComponentInChildren<T>() => GetComponentInChildrenImpl<T>(false);
         public new T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             gameObject.Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public new T GetComponentInParent<T>() { for (var t = this; t != null; t = t.parentField) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default; }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 offsetMin, offsetMax;
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-        public enum Axis { Horizontal, Vertical }
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 
     public static class Time
     {
-        public static float deltaTime, unscaledDeltaTime, time, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
+        public static float deltaTime, unscaledDeltaTime, time;
         public static float timeScale = 1f, fixedDeltaTime = 0.02f;
-        public static int frameCount;
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; Host.fixedAccumulator = 0; }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = 0; timeScale = 1; Host.fixedAccumulator = 0; }
         internal static void BeginFrame(float dt)
         {
-            frameCount++;
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            unscaledTime += dt;
-            realtimeSinceStartup += dt;
         }
     }
 
@@ -655,8 +587,6 @@ namespace UnityEngine
         static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         public static void Press(string button) { held.Add(button); down.Add(button); }
         public static void Release(string button) { if (held.Remove(button)) up.Add(button); }
@@ -669,13 +599,7 @@ namespace UnityEngine
         public static bool GetButtonUp(string name) => up.Contains(name);
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
         public static float GetAxisRaw(string name) { float v = GetAxis(name); return v > 0 ? 1 : v < 0 ? -1 : 0; }
-        public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
-        public static bool GetKeyDown(KeyCode key) => down.Contains(key.ToString());
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key.ToString());
-        public static bool GetMouseButtonDown(int button) => down.Contains("Mouse" + button);
     }
-
-    public enum KeyCode { None, Escape, Return, Space, Tab, Mouse0, Mouse1 }
 
     /// <summary>Preferences kept in a plain file under persistentDataPath.</summary>
     public static class PlayerPrefs
@@ -710,15 +634,10 @@ namespace UnityEngine
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void SetInt(string key, int value) => Write(key, "i" + value);
         public static void SetFloat(string key, float value) => Write(key, "f" + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static void SetString(string key, string value) => Write(key, "s" + value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v[0] == 'i' ? int.Parse(v.Substring(1)) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v[0] == 'f' ? float.Parse(v.Substring(1), System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v[0] == 's' ? v.Substring(1) : defaultValue;
         public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
-
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, WindowsEditor, Switch, PS4, XboxOne }
 
     public static class Application
     {
@@ -726,9 +645,7 @@ namespace UnityEngine
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-host", "Persistent");
         public static int targetFrameRate = -1;
         public static bool isQuitting;
-        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public struct Resolution
@@ -742,14 +659,12 @@ namespace UnityEngine
     {
         public static int width = 1920, height = 1080;
         public static FullScreenMode fullScreenMode = FullScreenMode.FullScreenWindow;
-        public static bool fullScreen = true;
         public static Resolution[] resolutions = {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
             new Resolution { width = 1600, height = 900, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; fullScreen = mode != FullScreenMode.Windowed; }
-        public static void SetResolution(int w, int h, bool full) => SetResolution(w, h, full ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
+        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
     }
 
     public static class QualitySettings
@@ -758,7 +673,6 @@ namespace UnityEngine
         static int level;
         public static string[] names = { "Low", "Medium", "High" };
         public static void SetQualityLevel(int index) => level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
         public static int GetQualityLevel() => level;
     }
 
@@ -773,12 +687,7 @@ namespace UnityEngine
             if (!Quiet) Console.WriteLine(line);
         }
         public static void Log(object message) => Write("[log] ", message);
-        public static void Log(object message, Object context) => Write("[log] ", message);
-        public static void LogWarning(object message) => Write("[warning] ", message);
         public static void LogError(object message) => Write("[error] ", message);
-        public static void LogError(object message, Object context) => Write("[error] ", message);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Random
@@ -787,42 +696,30 @@ namespace UnityEngine
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
-        public static float value => (float)rng.NextDouble();
-        public static Vector2 insideUnitCircle { get { float a = Range(0f, 2 * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
     }
 
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon;
+        public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int f) => Math.Abs(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float LerpAngle(float a, float b, float t) { float d = Repeat(b - a, 360); if (d > 180) d -= 360; return a + d * Clamp01(t); }
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
-        public static float MoveTowards(float current, float target, float maxDelta) => Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
-        public static float Floor(float f) => (float)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
-        public static bool Approximately(float a, float b) => Abs(b - a) < Math.Max(1E-06f * Math.Max(Abs(a), Abs(b)), Epsilon * 8);
     }
 
     public struct Vector2
@@ -830,19 +727,10 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public static Vector2 up => new Vector2(0, 1);
-        public static Vector2 down => new Vector2(0, -1);
-        public static Vector2 left => new Vector2(-1, 0);
-        public static Vector2 right => new Vector2(1, 0);
         public float magnitude => Mathf.Sqrt(x * x + y * y);
         public float sqrMagnitude => x * x + y * y;
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
-        public void Normalize() => this = normalized;
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta) { var d = target - current; float m = d.magnitude; return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta; }
-        public static float Angle(Vector2 from, Vector2 to) { float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude); return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp((from.x * to.x + from.y * to.y) / d, -1, 1)) * Mathf.Rad2Deg; }
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
@@ -865,22 +753,13 @@ namespace UnityEngine
         public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 back => new Vector3(0, 0, -1);
         public float magnitude => Mathf.Sqrt(x * x + y * y + z * z);
         public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta) { var d = target - current; float m = d.magnitude; return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta; }
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-        public static float Angle(Vector3 from, Vector3 to) { float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude); return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg; }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -892,12 +771,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Vector3 v && v == this;
         public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
         public override string ToString() => "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
-    }
-
-    public struct Vector4
-    {
-        public float x, y, z, w;
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
     }
 
     public struct Quaternion
@@ -912,23 +785,9 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, Mathf.Cos(h));
         }
         // Unity's order: Z first, then X, then Y.
-        public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, new Vector3(0, 1, 0)) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, Vector3.forward);
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-        {
-            Vector3 axis = Vector3.Cross(from, to);
-            float angle = Vector3.Angle(from, to);
-            if (axis.sqrMagnitude < 1e-10f) axis = Mathf.Abs(from.z) < 0.9f ? Vector3.forward : Vector3.up;
-            return AngleAxis(angle, axis);
-        }
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => Slerp(a, b, t);
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            var e1 = a.eulerAngles; var e2 = b.eulerAngles;
-            return Euler(Mathf.LerpAngle(e1.x, e2.x, t), Mathf.LerpAngle(e1.y, e2.y, t), Mathf.LerpAngle(e1.z, e2.z, t));
-        }
         public Vector3 eulerAngles
         {
             get
@@ -939,7 +798,6 @@ namespace UnityEngine
                 float ez = Mathf.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z)) * Mathf.Rad2Deg;
                 return new Vector3(Mathf.Repeat(ex, 360), Mathf.Repeat(ey, 360), Mathf.Repeat(ez, 360));
             }
-            set => this = Euler(value);
         }
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -951,10 +809,6 @@ namespace UnityEngine
             var p = q * new Quaternion(v.x, v.y, v.z, 0) * Inverse(q);
             return new Vector3(p.x, p.y, p.z);
         }
-        public static bool operator ==(Quaternion a, Quaternion b) => Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-        public override bool Equals(object o) => o is Quaternion q && q == this;
-        public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode();
     }
 
     public struct Color
@@ -962,50 +816,30 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
-        public static Color blue => new Color(0, 0, 1);
         public static Color yellow => new Color(1, 0.92f, 0.016f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-        public static Color grey => gray;
-        public static Color clear => new Color(0, 0, 0, 0);
-        public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
         public static bool operator ==(Color a, Color b) => Mathf.Abs(a.r - b.r) < 1e-4f && Mathf.Abs(a.g - b.g) < 1e-4f && Mathf.Abs(a.b - b.b) < 1e-4f && Mathf.Abs(a.a - b.a) < 1e-4f;
         public static bool operator !=(Color a, Color b) => !(a == b);
-        public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
-        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         public override bool Equals(object o) => o is Color c && c == this;
         public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode();
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
-    }
-
-    public struct Color32
-    {
-        public byte r, g, b, a;
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static implicit operator Color32(Color c) => new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255));
     }
 
     public struct Rect
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-        public Vector2 size => new Vector2(width, height);
         public float xMin => x; public float yMin => y; public float xMax => x + width; public float yMax => y + height;
-        public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
     }
 
     // Art and rendering: plain state only.
     public class Sprite : Object { }
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
-    public class Material : Object { public Color color = Color.white; public Shader shader; }
+    public class Material : Object { }
     public class PhysicsMaterial2D : Object
     {
-        public float friction, bounciness;
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
     }
@@ -1014,8 +848,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
         /// <summary>On screen: enabled, active and inside the main camera's view.</summary>
         public bool isVisible
         {
@@ -1032,97 +864,61 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public class Camera : Behaviour
     {
         public static Camera main => Host.objects.Where(o => o.tag == "MainCamera" && o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public Color backgroundColor = Color.black;
         public Shader replacementShader;
-        public string replacementTag;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public float aspect => (float)Screen.width / Screen.height;
-        public void SetReplacementShader(Shader shader, string tag) { replacementShader = shader; replacementTag = tag; }
-        public void ResetReplacementShader() { replacementShader = null; replacementTag = null; }
-        /// <summary>Orthographic projection from the camera's position and size onto the screen.</summary>
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            float halfH = orthographicSize, halfW = orthographicSize * aspect;
-            return new Vector3((p.x - c.x + halfW) / (2 * halfW) * Screen.width, (p.y - c.y + halfH) / (2 * halfH) * Screen.height, p.z - c.z);
-        }
+        public void SetReplacementShader(Shader shader, string tag) => replacementShader = shader;
+        public void ResetReplacementShader() => replacementShader = null;
+        /// <summary>Orthographic projection of a world point into the view, 0 to 1 on each axis.</summary>
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
-            Vector3 s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 s)
-        {
             Vector3 c = transform.position;
-            float halfH = orthographicSize, halfW = orthographicSize * aspect;
-            return new Vector3(c.x - halfW + s.x / Screen.width * 2 * halfW, c.y - halfH + s.y / Screen.height * 2 * halfH, c.z + s.z);
+            float halfH = orthographicSize, halfW = orthographicSize * Screen.width / Screen.height;
+            return new Vector3((p.x - c.x + halfW) / (2 * halfW), (p.y - c.y + halfH) / (2 * halfH), p.z - c.z);
         }
     }
 
-    public struct AnimatorStateInfo { public float normalizedTime, length; }
+    public struct AnimatorStateInfo { }
     public class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
-    /// <summary>Keeps the triggers, bools, floats and ints it is given; plays nothing.</summary>
+    /// <summary>Keeps the triggers and bools it is given; plays nothing.</summary>
     public class Animator : Behaviour
     {
         public readonly List<string> Triggers = new List<string>();
         public readonly Dictionary<string, bool> Bools = new Dictionary<string, bool>();
-        public readonly Dictionary<string, float> Floats = new Dictionary<string, float>();
-        public readonly Dictionary<string, int> Ints = new Dictionary<string, int>();
-        public float speed = 1f;
         public void SetTrigger(string name) => Triggers.Add(name);
         public void ResetTrigger(string name) => Triggers.Remove(name);
         public void SetBool(string name, bool value) => Bools[name] = value;
         public bool GetBool(string name) => Bools.TryGetValue(name, out var v) && v;
-        public void SetFloat(string name, float value) => Floats[name] = value;
-        public float GetFloat(string name) => Floats.TryGetValue(name, out var v) ? v : 0;
-        public void SetInteger(string name, int value) => Ints[name] = value;
-        public int GetInteger(string name) => Ints.TryGetValue(name, out var v) ? v : 0;
-        public void Play(string state) => Triggers.Add(state);
         /// <summary>The state machine behaviours on the controller's states.</summary>
         public readonly List<StateMachineBehaviour> StateBehaviours = new List<StateMachineBehaviour>();
-        public T GetBehaviour<T>() where T : StateMachineBehaviour => StateBehaviours.OfType<T>().FirstOrDefault();
         /// <summary>The host's part: the current state ends, as a transition out of it would.</summary>
         public void ExitState(int layerIndex = 0) { foreach (var b in StateBehaviours.ToList()) b.OnStateExit(this, new AnimatorStateInfo(), layerIndex); }
     }
 
     // Physics 2D, plain: bodies move by their velocity each physics step; contacts come from the host.
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, mass = 1f, drag, gravityScale = 1f;
-        public bool simulated = true, isKinematic;
+        public float angularVelocity, gravityScale = 1f;
         public RigidbodyType2D bodyType;
-        public RigidbodyConstraints2D constraints;
         public PhysicsMaterial2D sharedMaterial;
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
-        public void MovePosition(Vector2 p) => position = p;
+        /// <summary>A force over one physics step, on a body of mass 1.</summary>
+        public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
     }
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public PhysicsMaterial2D sharedMaterial;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal Vector2 Center => (Vector2)transform.position + offset;
         internal Vector2 HalfExtents
         {
@@ -1130,7 +926,7 @@ namespace UnityEngine
             {
                 Vector3 s = transform.lossyScale;
                 if (this is CircleCollider2D c) return new Vector2(c.radius * Mathf.Abs(s.x), c.radius * Mathf.Abs(s.y));
-                Vector2 size = this is BoxCollider2D b ? b.size : this is CapsuleCollider2D k ? k.size : Vector2.one;
+                Vector2 size = this is BoxCollider2D b ? b.size : new Vector2(1, 1);
                 return new Vector2(size.x * Mathf.Abs(s.x) / 2, size.y * Mathf.Abs(s.y) / 2);
             }
         }
@@ -1141,29 +937,18 @@ namespace UnityEngine
             Vector2 a = Center, b = other.Center, ea = HalfExtents, eb = other.HalfExtents;
             float distance;
             if (this is CircleCollider2D && other is CircleCollider2D)
-                distance = Vector2.Distance(a, b) - ea.x - eb.x;
+                distance = (a - b).magnitude - ea.x - eb.x;
             else
             {
                 float dx = Mathf.Abs(a.x - b.x) - ea.x - eb.x, dy = Mathf.Abs(a.y - b.y) - ea.y - eb.y;
                 distance = dx < 0 && dy < 0 ? Mathf.Max(dx, dy) : Mathf.Sqrt(Mathf.Max(dx, 0) * Mathf.Max(dx, 0) + Mathf.Max(dy, 0) * Mathf.Max(dy, 0));
             }
-            return new ColliderDistance2D { distance = distance, isValid = true, pointA = a, pointB = b };
+            return new ColliderDistance2D { distance = distance };
         }
     }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
-    public struct ColliderDistance2D
-    {
-        public float distance;
-        public bool isOverlapped => distance < 0;
-        public bool isValid;
-        public Vector2 pointA, pointB;
-    }
+    public class BoxCollider2D : Collider2D { public Vector2 size = new Vector2(1, 1); }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-    public class PolygonCollider2D : Collider2D { }
-    public class CapsuleCollider2D : Collider2D { public Vector2 size = Vector2.one; }
-    public class EdgeCollider2D : Collider2D { }
-
-    public class AudioSource : Behaviour { public bool isPlaying; public float volume = 1; public void Play() => isPlaying = true; public void Stop() => isPlaying = false; }
+    public struct ColliderDistance2D { public float distance; }
 
     /// <summary>Reads a plain bundle file: its lines name scene paths ("scene: path") and assets.</summary>
     public class AssetBundle : Object
@@ -1171,8 +956,6 @@ namespace UnityEngine
         static readonly Dictionary<string, AssetBundle> loaded = new Dictionary<string, AssetBundle>();
         readonly List<string> scenePaths = new List<string>();
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-        public string path;
-
         public static AssetBundle LoadFromFile(string path)
         {
             string full = Path.GetFullPath(path);
@@ -1182,7 +965,7 @@ namespace UnityEngine
                 return null;
             }
             if (!File.Exists(path)) return null;
-            var bundle = new AssetBundle { path = full, name = Path.GetFileName(path) };
+            var bundle = new AssetBundle { name = Path.GetFileName(path) };
             foreach (var raw in File.ReadAllLines(path))
             {
                 string line = raw.Trim();
@@ -1194,11 +977,7 @@ namespace UnityEngine
             return bundle;
         }
         public string[] GetAllScenePaths() => scenePaths.ToArray();
-        public string[] GetAllAssetNames() => assets.Keys.ToArray();
         public T LoadAsset<T>(string name) where T : Object => assets.TryGetValue(name, out var a) ? a as T : null;
-        public Object LoadAsset(string name) => assets.TryGetValue(name, out var a) ? a : null;
-        public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(path); destroyed = true; }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.Values) b.destroyed = true; loaded.Clear(); }
     }
 }
 
@@ -1244,8 +1023,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToList()) l(); }
     }
 
@@ -1253,8 +1030,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg) { foreach (var l in listeners.ToList()) l(arg); }
     }
 }

@@ -18,8 +18,6 @@ namespace UnityEngine.EventSystems
             set => currentField = value;
         }
         GameObject selected;
-        public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
         public GameObject currentSelectedGameObject => selected;
 
         void OnEnable() { if (currentField == null) currentField = this; }
@@ -82,20 +80,15 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position, delta, scrollDelta;
-        public GameObject pointerEnter;
     }
-    public class AxisEventData : BaseEventData { public AxisEventData(EventSystem e) : base(e) { } public Vector2 moveVector; }
 
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -109,52 +102,36 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
     public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
-        public Material material;
     }
-
-    public class RawImage : MaskableGraphic { public Texture texture; }
-
-    public class Text : MaskableGraphic { public string text = ""; public int fontSize = 14; }
 
     public struct Navigation
     {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-        public Mode mode;
-        public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+        public Selectable selectOnDown;
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Navigation navigation = new Navigation { mode = Navigation.Mode.Automatic };
+        public Navigation navigation;
         public Graphic targetGraphic;
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
-        public bool IsInteractable() => interactable && enabled;
-        public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
+        public ColorBlock colors = new ColorBlock { highlightedColor = new Color(0.96f, 0.96f, 0.96f) };
     }
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f), selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f };
+        public Color highlightedColor;
     }
 
     public class Button : Selectable
     {
-        public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
+        public Image image => targetGraphic as Image ?? GetComponent<Image>();
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         /// <summary>The host's click: only an active, interactable button runs its listeners.</summary>
@@ -170,29 +147,23 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
         bool on;
         public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        public void SetIsOnWithoutNotify(bool value) => on = value;
     }
-    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
 
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0, maxValue = 1;
-        public bool wholeNumbers;
+        public float maxValue = 1;
         float v;
-        public float value { get => v; set { float c = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue); if (c == v) return; v = c; onValueChanged.Invoke(c); } }
-        public float normalizedValue { get => maxValue == minValue ? 0 : (v - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
+        public float value { get => v; set { float c = Mathf.Clamp(value, 0, maxValue); if (c == v) return; v = c; onValueChanged.Invoke(c); } }
     }
 
     public class Scrollbar : Selectable
     {
         public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         public Direction direction;
-        public float size = 0.2f;
         float v;
         public float value { get => v; set => v = Mathf.Clamp01(value); }
     }
@@ -200,24 +171,12 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
         public RectTransform content, viewport;
-        public bool horizontal, vertical = true;
-        public Scrollbar verticalScrollbar;
         public Vector2 normalizedPosition = new Vector2(0, 1);
-        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition = new Vector2(normalizedPosition.x, Mathf.Clamp01(value)); }
-        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition = new Vector2(Mathf.Clamp01(value), normalizedPosition.y); }
-        public bool dragging;
-        public void OnBeginDrag(PointerEventData eventData) => dragging = true;
-        public void OnDrag(PointerEventData eventData) { if (dragging && content != null && content.rect.height > 0) verticalNormalizedPosition -= eventData.delta.y / content.rect.height; }
-        public void OnEndDrag(PointerEventData eventData) => dragging = false;
-        public void OnScroll(PointerEventData eventData) { if (content != null && content.rect.height > 0) verticalNormalizedPosition += eventData.scrollDelta.y / content.rect.height; }
+        /// <summary>Dragging and the wheel move the content by the pointer's travel.</summary>
+        public void OnBeginDrag(PointerEventData eventData) { }
+        public void OnDrag(PointerEventData eventData) => Move(-eventData.delta.y);
+        public void OnEndDrag(PointerEventData eventData) { }
+        public void OnScroll(PointerEventData eventData) => Move(eventData.scrollDelta.y);
+        void Move(float by) { if (content != null && content.rect.height > 0) normalizedPosition = new Vector2(normalizedPosition.x, Mathf.Clamp01(normalizedPosition.y + by / content.rect.height)); }
     }
-
-    public class Mask : UIBehaviour { }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
-    public class LayoutGroup : UIBehaviour { }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { }
-    public class ContentSizeFitter : UIBehaviour { }
 }

@@ -6,11 +6,6 @@ using UnityEngine;
 
 public enum AkCallbackType
 {
-    AK_EndOfEvent = 0x1,
-    AK_Marker = 0x4,
-    AK_MusicSyncBeat = 0x100,
-    AK_MusicSyncBar = 0x200,
-    AK_MusicSyncEntry = 0x400,
     AK_MusicSyncExit = 0x800
 }
 
@@ -40,9 +35,7 @@ public static class AkSoundEngine
         return PostEvent(name, target);
     }
     public static void SetSwitch(string group, string state, GameObject target) => Switches[group] = state;
-    public static void SetState(string group, string state) => Switches[group] = state;
     public static void SetRTPCValue(string name, float value) => RTPCs[name] = value;
-    public static void SetRTPCValue(string name, float value, GameObject target) => RTPCs[name] = value;
 
     /// <summary>The host's part: a music position reached, heard by every callback that asked for it.</summary>
     public static void FireCallbacks(AkCallbackType type)
