@@ -20,21 +20,9 @@ public class UpdateStatsController : MonoBehaviour
     /// </summary>
     public void UpdateStats(int count, int max, float fraction)
     {
-        if (CountText != null)
-        {
-            CountText.SetText(count.ToString());
-        }
-        if (MaxText != null)
-        {
-            MaxText.SetText(max.ToString());
-        }
-        if (PercentText != null)
-        {
-            PercentText.SetText(Mathf.FloorToInt(fraction * 100f).ToString() + "%");
-        }
-        if (Fill != null)
-        {
-            Fill.fillAmount = fraction;
-        }
+        CountText.SetText(count.ToString());
+        MaxText.SetText(max.ToString());
+        PercentText.SetText(Mathf.FloorToInt(fraction * 100f).ToString() + "%");
+        Fill.fillAmount = fraction;
     }
 }
