@@ -658,14 +658,15 @@ public partial class GameScene
         }
 
         // Region triggers: the ambience fades with distance; the town sets only the town switch.
+        // The forest holds the start point where a new game's intro ends.
         var enviros = new GameObject("Enviroments");
-        foreach (var (env, x, town) in new[] { ("forest", 0f, false), ("desert", 0f, false), ("city", 0f, false), ("prefator", 0f, true) })
+        foreach (var (env, x, town) in new[] { ("forest", 70f, false), ("desert", 0f, false), ("city", 0f, false), ("prefator", 0f, true) })
         {
             var e = Enviroments[env] = Child(env, enviros);
             var box = e.AddComponent<BoxCollider2D>();
             box.isTrigger = true;
             box.size = new Vector2(20, 20);
-            e.transform.position = new Vector3(x, env == "forest" ? 0 : env == "desert" ? -200 : env == "city" ? 200 : 5, 0);
+            e.transform.position = new Vector3(x, env == "forest" ? 16 : env == "desert" ? -200 : env == "city" ? 200 : 5, 0);
             var ec = e.AddComponent<EnviromentsController>();
             ec.EnviromentName = env;
             ec.player = Player;

@@ -39,6 +39,22 @@ public static class Program
         var game = GameScene.Current;
         Step("Game scene loaded", $"scene {SceneManager.GetActiveScene().buildIndex}, CurrentFile {PlayerPrefs.GetInt("CurrentFile")}, level {GC.Level}, exp {GC.Exp}/{GC.ExpToLevel}, player at {game.Player.transform.position}");
 
+        // The intro: up moves the player along its facing until the clip's closing event.
+        var pc = game.Player.GetComponent<PlayerController>();
+        Input.SetAxis("Vertical", 1);
+        Host.Seconds(1f);
+        Input.SetAxis("Vertical", 0);
+        Step("Intro playing", $"intro movement: {pc.IntroMvmt}, player at {game.Player.transform.position}");
+        Host.AnimationEvent(game.Player, "EndIntro");
+        Host.Frame();
+        Step("Intro ended", $"intro movement: {pc.IntroMvmt}, intro over: {GC.intro}, player at {game.Player.transform.position}, camera at {game.MainCamera.transform.position}");
+
+        // The forest around the start point: its name, then the music once the timer runs out.
+        Host.TriggerEnter(game.Player, game.Enviroments["forest"]);
+        Step("Entered the forest", $"region name shown: {game.PopUpGO.activeSelf} ({game.PopUpText.text}), forest ambience: {AkSoundEngine.WasPosted("forest")}");
+        Host.Seconds(10f);
+        Step("Waited in the forest", $"region music posted: {AkSoundEngine.WasPosted("music")}");
+
         // Walk right for a second.
         Input.SetAxis("Horizontal", 1);
         Host.Seconds(1f);
@@ -57,7 +73,8 @@ public static class Program
         var notices = game.NotifyPanel.GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).Where(t => t.Length > 0);
         Step(item + " collected", $"collected: [{string.Join(", ", GC.collected)}], Herptiles {GC.HerptilesC}, Forest {GC.ForestC}, completion {GC.PercentCompletion}%, exp {GC.Exp}, " +
             $"lore unlocked: {game.LoreEntries[item].GetComponent<LoreController>().unlocked}, notices: [{string.Join(", ", notices)}]");
-        Step("Saved", $"slot 1 holds {GC.ViewFileInfo(1).PercentCompletion}% at level {GC.ViewFileInfo(1).Level}, saving indicator shown: {LevelManager.lm.transform.GetChild(0).GetChild(1).gameObject.activeSelf}");
+        Vector3 savedAt = game.Player.transform.position;
+        Step("Saved", $"slot 1 holds {GC.ViewFileInfo(1).PercentCompletion}% at level {GC.ViewFileInfo(1).Level}, player at {savedAt}, saving indicator shown: {LevelManager.lm.transform.GetChild(0).GetChild(1).gameObject.activeSelf}");
 
         // Pause, the System tab, and quit to the title.
         Input.Press("Pause");
@@ -89,7 +106,7 @@ public static class Program
         title.ContinueButton.Click();
         Host.Seconds(1.5f);
         game = GameScene.Current;
-        Step("Game scene loaded again", $"scene {SceneManager.GetActiveScene().buildIndex}, level {GC.Level}, collected [{string.Join(", ", GC.collected)}], {item} hidden: {!game.PickUps[item].activeSelf}, player at {game.Player.transform.position}");
+        Step("Game scene loaded again", $"scene {SceneManager.GetActiveScene().buildIndex}, level {GC.Level}, collected [{string.Join(", ", GC.collected)}], {item} hidden: {!game.PickUps[item].activeSelf}, player at {game.Player.transform.position} (saved at {savedAt}), camera at {game.MainCamera.transform.position}");
 
         int errors = Debug.Logged.Count(l => l.StartsWith("[error]"));
         Console.WriteLine(errors == 0 ? "Done: no errors logged." : "Done: " + errors + " errors logged:\n" + string.Join("\n", Debug.Logged.Where(l => l.StartsWith("[error]"))));

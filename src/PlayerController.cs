@@ -87,6 +87,11 @@ public class PlayerController : MonoBehaviour
             // Restores the saved position from GameControl when its intro flag is set.
             transform.position = new Vector3(GameControl.control.PlayerX, GameControl.control.PlayerY, 0f);
         }
+        else
+        {
+            // The intro plays first, moving the player until its clip calls EndIntro.
+            IntroMvmt = true;
+        }
 
         rb2d = GetComponent<Rigidbody2D>();
 
@@ -435,6 +440,18 @@ public class PlayerController : MonoBehaviour
 
         rolling = false;
     }
+
+   /// <summary>
+   /// Called by the intro clip's closing animation event: normal walking resumes from the start
+   /// point held in GameControl, and the music timer starts as it does for a game past its intro.
+   /// </summary>
+   public void EndIntro()
+   {
+      IntroMvmt = false;
+      GameControl.control.intro = true;
+      transform.position = new Vector3(GameControl.control.PlayerX, GameControl.control.PlayerY, 0f);
+      GetComponent<EnviromentSoundController>().StartMusicTimer();
+   }
 
    /// <summary>
    /// Swaps the sprite on this object's SpriteRenderer.

@@ -37,13 +37,15 @@ public static class Harness
         Host.Frames(2);
     }
 
-    /// <summary>A new game in the slot, loaded into the game scene the way the title loads it.</summary>
-    public static void NewGame(int slot = 1)
+    /// <summary>A new game in the slot, loaded into the game scene the way the title loads it; unless
+    /// the test plays it, the intro's closing event follows.</summary>
+    public static void NewGame(int slot = 1, bool endIntro = true)
     {
         Title();
         GameControl.control.NewGame(slot);
         LevelManager.lm.LoadToLevel(slot, 1);
         Host.Seconds(1.5f);
+        if (endIntro) Host.AnimationEvent(GameScene.Current.Player, "EndIntro");
     }
 
     /// <summary>Puts both DLC files in place; only tests may do this.</summary>

@@ -59,11 +59,12 @@ public class WorldTests
     public void AxesWalkThePlayerAndTheCameraFollows()
     {
         Harness.NewGame();
+        float x = PlayerAt.x;
         Input.SetAxis("Horizontal", 1);
         Host.Seconds(1);
         Input.SetAxis("Horizontal", 0);
         Host.Frames(2);
-        Assert.InRange(PlayerAt.x, 4.7f, 5.3f);
+        Assert.InRange(PlayerAt.x - x, 4.7f, 5.3f);
         Assert.Equal(-90f, S.Player.transform.eulerAngles.z - 360, 1);
         Assert.Equal(PlayerAt.x, S.MainCamera.transform.position.x, 3);
         Assert.True(AkSoundEngine.WasPosted("step"));
@@ -117,6 +118,40 @@ public class WorldTests
         Input.Release("Roll");
         Assert.True(AkSoundEngine.WasPosted("roll"));
         Assert.True(rb.velocity.x > 6);
+    }
+
+    [Fact]
+    public void TheIntroEndsAtTheStartPointAndLoadsRestoreThePosition()
+    {
+        Harness.NewGame(endIntro: false);
+        var pc = S.Player.GetComponent<PlayerController>();
+        Assert.True(pc.IntroMvmt);
+        // Intro movement: up moves the player along its facing, sideways input doesn't walk.
+        Input.SetAxis("Vertical", 1);
+        Input.SetAxis("Horizontal", 1);
+        Host.Seconds(0.5f);
+        Input.SetAxis("Vertical", 0);
+        Input.SetAxis("Horizontal", 0);
+        Assert.Equal(0f, PlayerAt.x, 3);
+        Assert.InRange(PlayerAt.y, 2f, 3f);
+        AkSoundEngine.Posted.Clear();
+        Host.AnimationEvent(S.Player, "EndIntro");
+        Assert.False(pc.IntroMvmt);
+        Assert.Equal(new Vector3(70.11f, 15.98f), PlayerAt);
+        Host.Seconds(10.1f);
+        Assert.True(AkSoundEngine.WasPosted("music"));
+        // The pickup's save keeps the intro's end and the position; a load restores both.
+        Input.SetAxis("Horizontal", 1);
+        Host.Seconds(0.5f);
+        Input.SetAxis("Horizontal", 0);
+        Collect("Frog");
+        Vector3 saved = PlayerAt;
+        LevelManager.lm.LoadToLevel(1, 1);
+        Host.Seconds(1.5f);
+        Assert.Equal(saved, PlayerAt);
+        Assert.False(S.Player.GetComponent<PlayerController>().IntroMvmt);
+        Host.TriggerEnter(S.Player, S.Enviroments["desert"]);
+        Assert.True(S.PopUpGO.activeSelf);
     }
 
     // G2
@@ -678,14 +713,14 @@ public class WorldTests
     [Fact]
     public void RegionsSetAmbienceMusicAndNames()
     {
-        Harness.NewGame();
+        Harness.NewGame(endIntro: false);
         var forest = S.Enviroments["forest"];
-        Host.Frame();
-        Assert.True(AkSoundEngine.WasPosted("forest"));
         Host.TriggerEnter(S.Player, S.Enviroments["desert"]);
         Assert.Equal("desert", AkSoundEngine.Switches["enviroments"]);
         Assert.False(S.PopUpGO.activeSelf);                  // no name before the intro
-        GC.intro = true;
+        Host.AnimationEvent(S.Player, "EndIntro");
+        Host.Frame();
+        Assert.True(AkSoundEngine.WasPosted("forest"));      // the start point lies in the forest
         GC.DesertC = 1;
         GC.ForestC = 1;
         Host.TriggerEnter(S.Player, forest);
@@ -701,10 +736,10 @@ public class WorldTests
         Host.Seconds(10.1f);
         Assert.True(AkSoundEngine.WasPosted("music"));
         // Distance fade.
-        S.Player.transform.position = new Vector3(13, 0, 0);
+        S.Player.transform.position = forest.transform.position + new Vector3(13, 0, 0);
         Host.Frame();
         Assert.Equal(50f, AkSoundEngine.RTPCs["forest_distance"], 1);
-        S.Player.transform.position = new Vector3(20, 0, 0);
+        S.Player.transform.position = forest.transform.position + new Vector3(20, 0, 0);
         Host.Frame();
         Assert.True(AkSoundEngine.WasPosted("stop_forest"));
         // Towns set and reset the town switch.
