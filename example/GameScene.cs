@@ -88,6 +88,10 @@ public partial class GameScene
         var prefabs = new GameObject("Templates");
         prefabs.SetActive(false);
 
+        // The main camera comes before the player, so it takes its offset before the player moves
+        // to a saved position.
+        MainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
+
         // The player.
         Player = new GameObject("player") { tag = "Player" };
         Player.AddComponent<SpriteRenderer>();
@@ -113,7 +117,6 @@ public partial class GameScene
         Child("Shadow", Player).AddComponent<LockRotation>();
 
         // The main camera follows the player.
-        MainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
         MainCamera.transform.position = new Vector3(0, 0, -10);
         MainCamera.AddComponent<Camera>().orthographicSize = 5;
         MainCamera.AddComponent<MainCameraScript>().player = Player;

@@ -141,6 +141,8 @@ public partial class GameScene
         dc.PickUpManagerGO = PickUpManagerGO;
         dc.fastTravelGO = FastTravelGO;
         dc.anim = transAnim;
+        // A dungeon starting cancels an arrow or fishing challenge.
+        PickUpManagerGO.GetComponent<PickUpManager>().dungeon = DungeonWrap;
         Transition.AddComponent<MoveToDungeonTrigger>().DungeonControllerGO = DungeonWrap;
 
         Encounters = new GameObject("Encounters");

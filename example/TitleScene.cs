@@ -161,7 +161,8 @@ public partial class TitleScene
         Display = OptionsMenu.AddComponent<DisplayOptionsController>();
         ResolutionDropdown = Dropdown("Resolution", new[] { "1920 x 1080" }, Display.SetResolution);
         QualityDropdown = Dropdown("Quality", QualitySettings.names, Display.SetQuality);
-        WindowDropdown = Dropdown("Window Mode", new[] { "Windowed", "Borderless", "Fullscreen", "Maximized" }, Display.SetWindowMode);
+        // Window Mode starts at Borderless, the mode a first start puts the window in.
+        WindowDropdown = Dropdown("Window Mode", new[] { "Windowed", "Borderless", "Fullscreen", "Maximized" }, Display.SetWindowMode, 1);
         HUDDropdown = Dropdown("HUD", new[] { "Full", "Minimal", "Off" }, Display.SetHUDMode);
         VSyncDropdown = Dropdown("vSync", new[] { "Off", "1", "2" }, Display.SetvSync);
         FRDropdown = Dropdown("Frame Rate", new[] { "30", "60", "120", "144", "Unlimited" }, Display.SetFrameRateCap);
@@ -262,6 +263,7 @@ public partial class TitleScene
         info.time = Child("time", go, true); info.time.AddComponent<TextMeshProUGUI>();
         info.percent = Child("percent", go, true); info.percent.AddComponent<TextMeshProUGUI>();
         info.chievos = Child("chievos", go, true); info.chievos.AddComponent<AchievementsPanelFix>();
+        ((RectTransform)info.chievos.transform).sizeDelta = new Vector2(790f, 159.5f);
         Child("border", go, true).AddComponent<Image>();
         info.cheivoPre = chievoPre;
         if (f == 1) go.AddComponent<SelectOnEnable>();
@@ -281,7 +283,7 @@ public partial class TitleScene
     }
 
     /// <summary>An options dropdown: Label, Arrow, Template (the open list is a fourth child).</summary>
-    TMP_Dropdown Dropdown(string name, string[] options, UnityEngine.Events.UnityAction<int> set)
+    TMP_Dropdown Dropdown(string name, string[] options, UnityEngine.Events.UnityAction<int> set, int start = 0)
     {
         var go = Child(name, OptionsMenu, true);
         var dd = go.AddComponent<TMP_Dropdown>();
@@ -289,6 +291,7 @@ public partial class TitleScene
         Child("Arrow", go, true).AddComponent<Image>();
         Child("Template", go, true).SetActive(false);
         dd.AddOptions(new System.Collections.Generic.List<string>(options));
+        dd.value = start;
         dd.onValueChanged.AddListener(set);
         var fix = go.AddComponent<DropdownFix>();
         fix.def = Color.white; fix.highlight = Color.yellow;

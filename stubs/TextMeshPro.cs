@@ -78,6 +78,13 @@ namespace TMPro
                 UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(content.transform.GetChild(v + 1).gameObject);
         }
 
+        /// <summary>Cancel closes an open list; like the real one's fade, it is gone at the end of the frame.</summary>
+        void Update()
+        {
+            var list = transform.Find("Dropdown List");
+            if (list != null && Input.GetButtonDown("Cancel")) Destroy(list.gameObject);
+        }
+
         public void Hide()
         {
             var list = transform.Find("Dropdown List");

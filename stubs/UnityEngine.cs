@@ -52,6 +52,7 @@ namespace UnityEngine
             Application.isQuitting = false;
             UnityEngine.EventSystems.EventSystem.current = null;
             SceneManagement.SceneManager.ClearLoaded();
+            AssetBundle.loaded.Clear();
         }
 
         /// <summary>Loads a registered scene at once, as the engine does at startup.</summary>
@@ -134,8 +135,10 @@ namespace UnityEngine
         public static void TriggerStay(GameObject a, GameObject b) { Contact("OnTriggerStay2D", a, b); }
         public static void TriggerExit(GameObject a, GameObject b) { Contact("OnTriggerExit2D", a, b); }
 
+        /// <summary>An inactive object has no collider, so a contact with it reaches nobody.</summary>
         static void Contact(string message, GameObject a, GameObject b)
         {
+            if (!a.activeInHierarchy || !b.activeInHierarchy) return;
             var ca = a.GetComponent<Collider2D>();
             var cb = b.GetComponent<Collider2D>();
             foreach (var c in a.components.ToList()) if (c is Behaviour be && be.isActiveAndEnabled) be.Send(message, cb);
@@ -953,7 +956,7 @@ namespace UnityEngine
     /// <summary>Reads a plain bundle file: its lines name scene paths ("scene: path") and assets.</summary>
     public class AssetBundle : Object
     {
-        static readonly Dictionary<string, AssetBundle> loaded = new Dictionary<string, AssetBundle>();
+        internal static readonly Dictionary<string, AssetBundle> loaded = new Dictionary<string, AssetBundle>();
         readonly List<string> scenePaths = new List<string>();
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         public static AssetBundle LoadFromFile(string path)

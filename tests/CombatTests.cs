@@ -381,6 +381,7 @@ public class CombatTests
         Assert.Equal(0.7f, vignette.intensity.value, 3);
         for (int i = 0; i < 30 && S.Boss.activeSelf; i++) Hit();
         Assert.False(S.Boss.activeSelf);
+        Assert.Equal(0f, BossBar.fill.fillAmount);
         Assert.Contains(name, GC.BossesDefeated);
         Assert.True(GC.Exp >= 20000);
         Assert.True(S.LoreEntries[name].GetComponent<LoreController>().unlocked);

@@ -70,7 +70,7 @@ public class TitleTests
         Assert.Equal(new[] { "Triple Digits", "Legendary" }, icons.Cast<Transform>().Select(c => c.name));
         Assert.Equal("chievos_leg", icons.GetChild(1).GetComponent<Image>().sprite.name);
         Assert.Equal(new Vector2(790f, 159.5f), ((RectTransform)icons).sizeDelta);
-        Assert.Equal(new Vector3(80 - 50, 50, 0), icons.GetChild(1).localPosition);
+        Assert.Equal(new Vector3(80 - 395, 79.75f, 0), icons.GetChild(1).localPosition);
         Assert.False(s1.transform.Find("title").GetChild(0).gameObject.activeSelf);
         var s3 = S.LoadSlots[2];
         Assert.Equal("100:00", Text(s3, "time"));
@@ -268,11 +268,13 @@ public class TitleTests
         Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
         QualitySettings.vSyncCount = 2; Application.targetFrameRate = 30;
         Harness.Title();
-        // Nothing stored: frame rate 60 and no vSync.
+        // Nothing stored: frame rate 60 and no vSync; the window is borderless, as its dropdown shows.
         Assert.Equal(60, Application.targetFrameRate);
         Assert.Equal(0, QualitySettings.vSyncCount);
         Assert.True(S.OptionsButton.Click());
         Host.Frame();
+        Assert.Equal(FullScreenMode.FullScreenWindow, Screen.fullScreenMode);
+        Assert.Equal("Borderless", S.WindowDropdown.captionText.text);
         S.QualityDropdown.value = 2;
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         S.WindowDropdown.value = 2;

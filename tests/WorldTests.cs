@@ -149,6 +149,7 @@ public class WorldTests
         LevelManager.lm.LoadToLevel(1, 1);
         Host.Seconds(1.5f);
         Assert.Equal(saved, PlayerAt);
+        Assert.Equal(saved + new Vector3(0, 0, -10), S.MainCamera.transform.position);
         Assert.False(S.Player.GetComponent<PlayerController>().IntroMvmt);
         Host.TriggerEnter(S.Player, S.Enviroments["desert"]);
         Assert.True(S.PopUpGO.activeSelf);
@@ -221,6 +222,16 @@ public class WorldTests
         Assert.Equal(5f, cam.orthographicSize, 2);
         Assert.True(PUM.movement);
         Assert.Equal(1, GC.LOPointsC);
+
+        // A dungeon starting mid-challenge cancels it.
+        Host.TriggerEnter(S.Player, S.PickUps["Ada"]);
+        Host.Frame();
+        S.Encounters.GetComponent<EncounterController>().GoToDungeon();
+        Host.AnimationEvent(S.Transition, "TriggerMove");
+        Host.Frames(2);
+        Assert.False(S.ArrowPanelWrap.activeSelf);
+        Assert.True(PUM.movement);
+        Assert.DoesNotContain("Ada", GC.collected);
     }
 
     // G3
@@ -259,6 +270,8 @@ public class WorldTests
         Harness.NewGame();
         var sword = S.PickUps["Sunblade"];
         Assert.False(sword.activeSelf);
+        Host.TriggerEnter(S.Player, sword);                  // hidden, it can't be touched
+        Assert.DoesNotContain("Sunblade", GC.collected);
         Host.TriggerEnter(S.Player, S.PickUps["Sun Shard"]);
         Host.Frame();
         Assert.Contains(S.NotifyPanel.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text == "Sun Shard (1/2) collected");
@@ -689,7 +702,6 @@ public class WorldTests
         S.QualityDropdown.GetComponent<TMP_Dropdown>().Show();
         Host.Frame();
         Assert.True(UIM.busy);
-        S.QualityDropdown.GetComponent<TMP_Dropdown>().Hide();
         Press("Cancel");
         Host.Frame();
         Assert.False(UIM.busy);
