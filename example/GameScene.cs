@@ -453,13 +453,7 @@ public partial class GameScene
         ac.PUMGO = PickUpManagerGO;
         ac.UIManagerGO = UIManagerGO;
         ac.ngpNotif = NgpNotif;
-        ac.locked = Spr("locked");
-        ac.anti = Spr("anti"); ac.trip = Spr("trip"); ac.nomore = Spr("nomore"); ac.prio = Spr("prio");
-        ac.quin = Spr("quin"); ac.thetrue = Spr("thetrue"); ac.perf = Spr("perf"); ac.what = Spr("what");
-        ac.leg = Spr("leg"); ac.imp = Spr("imp"); ac.jump = Spr("jump"); ac.mask = Spr("mask");
-        ac.best = Spr("best"); ac.lore = Spr("lore"); ac.grind = Spr("grind"); ac.power = Spr("power");
-        ac.exploit = Spr("exploit"); ac.master = Spr("master"); ac.counter = Spr("counter"); ac.fasttravel = Spr("fasttravel");
-        // The later achievements' icons are left empty: they come from the DLC bundle.
+        AchievementSprites(ac);
         foreach (var name in AchievementNames)
         {
             var entry = Child(name, AchievementsGO, true);
@@ -476,6 +470,18 @@ public partial class GameScene
             if (name == "Anticlimactic") ac.final = entry;
         }
         Btn("Refresh", AchievementsMenu, null).gameObject.AddComponent<RefreshButton>();
+    }
+
+    /// <summary>The icons of an AchievementsController, as the scenes set them.</summary>
+    public static void AchievementSprites(AchievementsController ac)
+    {
+        ac.locked = Spr("locked");
+        ac.anti = Spr("anti"); ac.trip = Spr("trip"); ac.nomore = Spr("nomore"); ac.prio = Spr("prio");
+        ac.quin = Spr("quin"); ac.thetrue = Spr("thetrue"); ac.perf = Spr("perf"); ac.what = Spr("what");
+        ac.leg = Spr("leg"); ac.imp = Spr("imp"); ac.jump = Spr("jump"); ac.mask = Spr("mask");
+        ac.best = Spr("best"); ac.lore = Spr("lore"); ac.grind = Spr("grind"); ac.power = Spr("power");
+        ac.exploit = Spr("exploit"); ac.master = Spr("master"); ac.counter = Spr("counter"); ac.fasttravel = Spr("fasttravel");
+        // The later achievements' icons are left empty: they come from the DLC bundle.
     }
 
     void BuildSystemMenu()
@@ -503,9 +509,6 @@ public partial class GameScene
         Files = smm.Files = Child("Files", LoadPanel, true);
         var icon = Img("ChievoIcon", Child("ChievoPrefabs", LoadPanel, true));
         icon.transform.parent.gameObject.SetActive(false);
-        // The slot summaries take their icons from the title's icon map, as on the title.
-        var iconMap = icon.transform.parent.gameObject.AddComponent<MainMenuAchievementsController>();
-        foreach (var f in typeof(MainMenuAchievementsController).GetFields()) f.SetValue(iconMap, Spr("chievos_" + f.Name));
         FileButtons = new Button[3];
         for (int i = 1; i <= 3; i++)
         {
@@ -514,7 +517,7 @@ public partial class GameScene
             FileButtons[i - 1] = file.AddComponent<Button>();
             FileButtons[i - 1].onClick.AddListener(() => smm.OngoingLoad(slot));
             var fic = file.AddComponent<FileInfoControllor>();
-            fic.AchievementsGO = iconMap.gameObject;
+            fic.AchievementsGO = AchievementsGO;
             fic.title = Tmp("Title", file, "").gameObject;
             Child("NGP", fic.title, true).SetActive(false);
             fic.time = Tmp("Time", file, "").gameObject;

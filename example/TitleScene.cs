@@ -195,8 +195,12 @@ public partial class TitleScene
         var busy = list.AddComponent<GetBusy>();
         busy.MenuToBusy = AchievementsMenu; busy.GoToSelect = achBack.gameObject;
         AchievementsMenu.SetActive(false);
+        // The slot summaries take their icons from an inactive AchievementsController.
+        var slotIcons = Child("SlotIcons", Canvas, true);
+        slotIcons.SetActive(false);
+        GameScene.AchievementSprites(slotIcons.AddComponent<AchievementsController>());
         foreach (var files in new[] { NFiles, LFiles, NGPFiles1, NGPFiles2 })
-            foreach (Transform slot in files.transform) slot.GetComponent<FileInfoControllor>().AchievementsGO = AchievementsMenu;
+            foreach (Transform slot in files.transform) slot.GetComponent<FileInfoControllor>().AchievementsGO = slotIcons;
 
         // The one-time HUD question, the auto-save notice and the missing-DLC notice.
         var hud = HudQ.AddComponent<OneTimeHUDQ>();

@@ -93,7 +93,7 @@ public class FileInfoControllor : MonoBehaviour
                         // Make a game object
                         var newSprite = GameObject.Instantiate(cheivoPre, chievos.transform, false);
                         newSprite.name = ach;
-                        newSprite.GetComponent<Image>().sprite = AchievementsGO.GetComponent<MainMenuAchievementsController>().GetAchievementSprite(ach);
+                        newSprite.GetComponent<Image>().sprite = AchievementsGO.GetComponent<AchievementsController>().GetAchievementSprite(ach);
                     }
                 }
             }
@@ -115,7 +115,7 @@ public class FileInfoControllor : MonoBehaviour
             }
 
             // All children except "border" are hidden; the title is then reactivated to show the
-            // empty label.
+            // empty label, without its New Game Plus mark.
             foreach (Transform posse in transform)
             {
                 if (posse.gameObject.name != "border")
@@ -126,6 +126,7 @@ public class FileInfoControllor : MonoBehaviour
 
             title.GetComponent<TextMeshProUGUI>().SetText("Save " + filenumber + ": empty");
             title.SetActive(true);
+            title.transform.GetChild(0).gameObject.SetActive(false);
         }
     }
 }

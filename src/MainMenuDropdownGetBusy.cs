@@ -16,8 +16,8 @@ public class MainMenuDropdownGetBusy : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Three children is the closed state; busy is cleared one frame after cancel so the back
-        // controller ignores that same Cancel press.
+        // Three children is the closed state; busy is cleared one frame after the list closes,
+        // however it closed, so the back controller ignores a Cancel press that closed it.
         if (nextframe && this.transform.childCount == 3) {
             mainMenuBackController.busy = false;
             nextframe = false;
@@ -25,10 +25,10 @@ public class MainMenuDropdownGetBusy : MonoBehaviour
         // Extra children appear while the dropdown list is open.
         if (this.transform.childCount > 3) {
             mainMenuBackController.busy = true;
+            nextframe = true;
             if (Input.GetButtonDown("Cancel"))
             {
                 EventSystem.current.SetSelectedGameObject(this.gameObject);
-                nextframe = true;
             }
         }
     }

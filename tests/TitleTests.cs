@@ -68,7 +68,7 @@ public class TitleTests
         Assert.Equal("40 % ", Text(s1, "percent"));
         var icons = s1.transform.Find("chievos");
         Assert.Equal(new[] { "Triple Digits", "Legendary" }, icons.Cast<Transform>().Select(c => c.name));
-        Assert.Equal("chievos_leg", icons.GetChild(1).GetComponent<Image>().sprite.name);
+        Assert.Equal("leg", icons.GetChild(1).GetComponent<Image>().sprite.name);
         Assert.Equal(new Vector2(790f, 159.5f), ((RectTransform)icons).sizeDelta);
         Assert.Equal(new Vector3(80 - 395, 79.75f, 0), icons.GetChild(1).localPosition);
         Assert.False(s1.transform.Find("title").GetChild(0).gameObject.activeSelf);
@@ -164,7 +164,7 @@ public class TitleTests
     public void T4_DeleteClearsCurrentFileRefreshesSlotsAndHidesItsButton()
     {
         Harness.Title();
-        Save(1, 3, 0, 0, false);
+        Save(1, 3, 0, 0, true);
         Save(2, 5, 0, 0, false);
         Restart();
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentFile"));
@@ -183,6 +183,7 @@ public class TitleTests
         Assert.False(GameControl.control.FileExists(1));
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentFile"));
         Assert.Equal("Save 1: empty", Text(S.LoadSlots[0], "title"));
+        Assert.False(S.LoadSlots[0].transform.Find("title/ngp").gameObject.activeSelf);
         Assert.False(S.LoadSlots[0].interactable);
         Host.Frame();
         Assert.False(S.DeleteButtons[0].gameObject.activeSelf);
@@ -203,9 +204,13 @@ public class TitleTests
         Harness.Fresh();
         Harness.PlaceDlc();
         Host.LoadScene(0); Host.Frames(2);
-        Save(1, 30, 100, 100, false, "No More Distractions", "Legendary");
+        Save(1, 30, 100, 100, false, "No More Distractions", "Legendary", "Farewell to a Legend");
         Save(3, 2, 0, 0, false);
         Restart();
+        // A later achievement's icon comes from the DLC bundle.
+        Assert.True(S.LoadButton.Click());
+        Assert.Equal("chievos_wyrm", S.LoadSlots[0].transform.Find("chievos/Farewell to a Legend").GetComponent<Image>().sprite.name);
+        Press("Cancel");
         Assert.True(S.NgpButton.gameObject.activeSelf);
         Assert.False(S.DefaultTitle.activeSelf);
         Assert.True(S.NgpTitle.activeSelf);
@@ -375,6 +380,15 @@ public class TitleTests
         Host.Frame();
         Press("Cancel");
         Assert.False(S.OptionsMenu.activeSelf);
+        // So does a pick from the list; one frame after it closes, Cancel leaves.
+        Assert.True(S.OptionsButton.Click());
+        S.QualityDropdown.Show();
+        Host.Frame();
+        S.QualityDropdown.transform.Find("Dropdown List/Viewport/Content").GetChild(2).GetComponent<Toggle>().isOn = true;
+        Assert.Equal(1, S.QualityDropdown.value);
+        Host.Frame();
+        Press("Cancel");
+        Assert.False(S.OptionsMenu.activeSelf);
         // An open modal takes the first Cancel and returns focus to the first pickable slot.
         Assert.True(S.LoadButton.Click());
         Host.Frame();
@@ -487,9 +501,9 @@ public class TitleTests
         Assert.Equal(21, icons.childCount);
         // Each known name has its own icon.
         Assert.Equal(20, icons.Cast<Transform>().Select(c => c.GetComponent<Image>().sprite).Where(x => x != null).Distinct().Count());
-        Assert.Equal("chievos_fasttravel", icons.GetChild(0).GetComponent<Image>().sprite.name);
-        Assert.Equal("chievos_lore", icons.GetChild(1).GetComponent<Image>().sprite.name);
-        Assert.Null(icons.GetChild(2).GetComponent<Image>().sprite);
+        Assert.Equal("fasttravel", icons.GetChild(0).GetComponent<Image>().sprite.name);
+        Assert.Equal("lore", icons.GetChild(1).GetComponent<Image>().sprite.name);
+        Assert.Equal("anti", icons.GetChild(2).GetComponent<Image>().sprite.name);   // a later one, without the DLC
         Press("Cancel");
         Assert.False(Application.isQuitting);
         Assert.True(S.ExitButton.Click());

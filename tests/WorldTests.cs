@@ -662,7 +662,7 @@ public class WorldTests
         Assert.True(S.LoadButton.Click());
         Assert.True(S.LoadPanel.activeSelf && !S.SystemMain.activeSelf);
         Assert.Equal("Save 1:", S.FileButtons[0].transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal("chievos_leg", S.FileButtons[0].transform.Find("Chievos/Legendary").GetComponent<Image>().sprite.name);
+        Assert.Equal("leg", S.FileButtons[0].transform.Find("Chievos/Legendary").GetComponent<Image>().sprite.name);
         Assert.Equal("Save 3: empty", S.FileButtons[2].transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
         Assert.False(S.FileButtons[2].interactable);
         S.FileButtons[1].Click();
