@@ -15,13 +15,12 @@ public class AchievementsPanelFix : MonoBehaviour
     {
         var spacing = 10;
         var rt = GetComponent<RectTransform>();
-        // Half sizes are read before sizeDelta changes, so placement uses the panel's previous
-        // rect.
+        // The panel takes its size first, so the half sizes below are those of the new rect.
+        rt.sizeDelta = NewGamePlus ? ngp : normal;
         var halfWidth = rt.rect.width/2;
         var halfHeight = rt.rect.height/2;
         if(NewGamePlus)
         {
-            rt.sizeDelta = ngp;
             transform.localPosition = ngpPos;
             var index = 0;
             foreach (Transform achievement in transform)
@@ -42,7 +41,6 @@ public class AchievementsPanelFix : MonoBehaviour
         }
         else
         {
-            rt.sizeDelta = normal;
             transform.localPosition = normalPos;
             var index = 0;
             foreach (Transform achievement in transform)

@@ -310,7 +310,6 @@ public class CombatController : MonoBehaviour
                         GameControl.control.finalBossDamage = HP - currentHP;
                         GameControl.control.Save(true);
                     }
-                    ESC.StopBossMusic();
                     bossHPBars.CloseBossHP();
                 }
                 else
@@ -320,6 +319,7 @@ public class CombatController : MonoBehaviour
                 if (boss)
                 {
                     StartCameraTransition(enemy.transform, .5f, 0, cameraOSize);
+                    ESC.StopBossMusic();
                 }
                 yield return new WaitForSeconds(.5f);
                 if (boss)

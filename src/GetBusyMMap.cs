@@ -17,8 +17,8 @@ public class GetBusyMMap : MonoBehaviour
     {
         if(LevelManager.lm.ControllerBeingUsed)
         {
-            // Unbusy waits a frame after Cancel, until the child count is back to 3, so the menu
-            // closes before busy is cleared.
+            // Unbusy waits until the child count is back to 3, one frame after the list closes
+            // however it closed, so the menu closes before busy is cleared.
             if(nextframe && transform.childCount == 3)
             {
                 uIManager.Unbusy();
@@ -29,11 +29,11 @@ public class GetBusyMMap : MonoBehaviour
             if (transform.childCount > 3)
             {
                 uIManager.busy = true;
+                nextframe = true;
 
                 if (Input.GetButtonDown("Cancel"))
                 {
                     EventSystem.current.SetSelectedGameObject(gameObject);
-                    nextframe = true;
                 }
 
             }

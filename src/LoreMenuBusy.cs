@@ -48,17 +48,15 @@ public class LoreMenuBusy : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         if (selected == null) {
             return;
         }
-        // Only a newly selected entry is handled, so the cancel and vertical checks below run on
-        // the first frame of a new selection only.
-        if (selected == lastSelected) {
-            return;
-        }
-
         // Entries sit two or three levels below the scroll content, depending on whether they are
         // nested inside an Info group.
         if (selected.transform.parent.parent == contentPanel.transform || selected.transform.parent.parent.parent == contentPanel.transform) {
             if (selected != Top) {
-                uIManager.busy = true;
+                // Only a newly selected entry sets busy, so the tabs stay usable after the mouse
+                // has left the list; Cancel and up on Top are read on every frame.
+                if (selected != lastSelected) {
+                    uIManager.busy = true;
+                }
                 if(Input.GetButtonDown("Cancel")) {
                     EventSystem.current.SetSelectedGameObject(Top);
                 } 

@@ -550,13 +550,12 @@ public class PickUpManager : MonoBehaviour
         AkSoundEngine.SetSwitch("pickup_type", other.transform.parent.parent.gameObject.name, gameObject);
         AkSoundEngine.PostEvent("pu_success", gameObject);
 
-        SetCompletionState();
-
         // This reads "name (collected/total) collected", where the total is the number of children
         // under the material's parent.
         string[] notification = { other.name + " (" + matCollector.MatsCollected().ToString() + "/" + matCollector.transform.childCount + ") collected" };
         uIManager.Notify(notification, false);
         GameControl.control.collected.Add(other.name);
+        SetCompletionState();
         if(matCount == 0)
         {
             AkSoundEngine.PostEvent("pu_jingle", gameObject);

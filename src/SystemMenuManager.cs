@@ -41,11 +41,6 @@ public class SystemMenuManager : MonoBehaviour
 
     public void OngoingLoad(int leveltoload)
     {
-        // Audio is stopped before the DLC check, so it stays stopped even when the load is
-        // refused.
-        player.GetComponent<EnviromentSoundController>().StopMusic();
-        AkSoundEngine.PostEvent("stopall", gameObject);
-
         FileInfo info;
         // NGM is 1 for a normal file and 2 for a New Game Plus file.
         int NGM = 1;
@@ -62,6 +57,9 @@ public class SystemMenuManager : MonoBehaviour
         }
         else
         {
+            // Audio stops only when the load goes ahead, so a refused load keeps the sound.
+            player.GetComponent<EnviromentSoundController>().StopMusic();
+            AkSoundEngine.PostEvent("stopall", gameObject);
             //resume from the pause menu
             if (UIManager != null) //programattic set
             {

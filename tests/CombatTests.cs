@@ -318,6 +318,12 @@ public class CombatTests
         Assert.Equal(2, chest.attAmount);
         Assert.InRange(chest.HP, 3800, 4800);
 
+        // Fled, a mimic ends like a foe: no boss music to stop.
+        Touch(Chest);
+        Flee();
+        Assert.True(AkSoundEngine.WasPosted("flee"));
+        Assert.False(AkSoundEngine.WasPosted("stop_boss_music"));
+        Assert.False(BarShown);
         // The mimic strikes first and fights on the boss bar; beaten, it gives +2.
         GC.NewGamePlus = true;
         GC.SkillSpeed = 0;

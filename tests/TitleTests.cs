@@ -76,6 +76,7 @@ public class TitleTests
         Assert.Equal("100:00", Text(s3, "time"));
         Assert.True(s3.transform.Find("title").GetChild(0).gameObject.activeSelf);
         Assert.Equal(new Vector2(790f, 110f), ((RectTransform)s3.transform.Find("chievos")).sizeDelta);
+        Assert.Equal(new Vector3(-395, 30, 0), s3.transform.Find("chievos").GetChild(0).localPosition);
         Assert.Equal("Save 2: empty", Text(S.LoadSlots[1], "title"));
         Assert.False(S.LoadSlots[1].transform.Find("level").gameObject.activeSelf);
         Assert.False(S.LoadSlots[1].Click());

@@ -275,6 +275,8 @@ public class WorldTests
         Host.TriggerEnter(S.Player, S.PickUps["Sun Shard"]);
         Host.Frame();
         Assert.Contains(S.NotifyPanel.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text == "Sun Shard (1/2) collected");
+        Assert.Equal(PUM.PickUpPercentage(), GC.PercentCompletion);
+        Assert.True(GC.PercentCompletion > 0);
         Assert.False(sword.activeSelf);
         Host.TriggerEnter(S.Player, S.PickUps["Sun Ore"]);
         Host.Frame();
@@ -470,17 +472,20 @@ public class WorldTests
         Host.Frame();
         var es = EventSystem.current;
         var top = S.LoreCategories["Herptiles"].transform.GetChild(0).gameObject;
-        // An entry selected holds the menu busy, so Cancel does not close it; Cancel goes to Top.
+        // An entry selected holds the menu busy, so Cancel does not close it; Cancel a moment
+        // later goes to Top.
         es.SetSelectedGameObject(S.LoreEntries["Frog"]);
         Host.Frame();
         es.SetSelectedGameObject(S.LoreEntries["Gecko"]);
+        Host.Seconds(0.5f);
         Input.Press("Cancel");
         Host.Frame();
         Input.Release("Cancel");
         Assert.True(UIM.busy);
         Assert.True(UIM.paused);
         Assert.Equal(top, es.currentSelectedGameObject);
-        // Up on Top hands input back to the menu.
+        // Up on Top, a moment later, hands input back to the menu.
+        Host.Seconds(0.5f);
         Input.SetAxis("Vertical", 1);
         Host.Frame();
         Input.SetAxis("Vertical", 0);
@@ -668,6 +673,7 @@ public class WorldTests
         S.FileButtons[1].Click();
         Assert.True(S.MissingDLC.activeSelf);
         Assert.True(UIM.paused);
+        Assert.False(AkSoundEngine.WasPosted("stopall"));
         // Another normal slot loads.
         GC.NewGame(3);
         S.SystemMenuManager.UpdateFilesInfo();
@@ -706,6 +712,12 @@ public class WorldTests
         Host.Frame();
         Assert.False(UIM.busy);
         Assert.True(UIM.paused);
+        // A pick closes the list as well; busy clears a frame later.
+        S.QualityDropdown.GetComponent<TMP_Dropdown>().Show();
+        Host.Frame();
+        S.QualityDropdown.transform.Find("Dropdown List/Viewport/Content").GetChild(2).GetComponent<Toggle>().isOn = true;
+        Host.Frames(2);
+        Assert.False(UIM.busy);
         // So does a selected slider, until Cancel sends focus back to the panel's button.
         EventSystem.current.SetSelectedGameObject(S.VolumeSlider);
         Host.Frame();
