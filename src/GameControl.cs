@@ -72,9 +72,9 @@ public class GameControl : MonoBehaviour
                 gratBundle = AssetBundle.LoadFromFile(Application.dataPath + "/DLC/grat");
             }
             //get the dlc map and save the path
-            string[] scenePaths = sceneBundle.GetAllScenePaths();
-            // An empty first path leaves dlcPath at whatever it held before.
-            if(scenePaths[0].Length > 0)
+            string[] scenePaths = sceneBundle != null ? sceneBundle.GetAllScenePaths() : new string[0];
+            // A missing or empty first path leaves dlcPath at whatever it held before.
+            if(scenePaths.Length > 0 && scenePaths[0].Length > 0)
             {
                 LevelManager.lm.dlcPath = scenePaths[0];
             }
@@ -183,8 +183,9 @@ public class GameControl : MonoBehaviour
             // in the file throws.
             bf.Binder = new PlayerDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/savegame"+ filetoload + ".dat", FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            PlayerData data;
+            try { data = (PlayerData)bf.Deserialize(file); }
+            finally { file.Close(); }
             // Set only after a successful read, so a failed load keeps the previous slot as the
             // save target.
             PlayerPrefs.SetInt("CurrentFile", filetoload);
@@ -322,8 +323,9 @@ public class GameControl : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new PlayerDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/savegame" + filetoload + ".dat", FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            PlayerData data;
+            try { data = (PlayerData)bf.Deserialize(file); }
+            finally { file.Close(); }
             filedata.Achievements = data.Achievements;
             filedata.PercentCompletion = data.PercentCompletion;
             filedata.PlayTime = data.PlayTime;
@@ -439,8 +441,9 @@ public class GameControl : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new PlayerDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/savegame" + filetoload + ".dat", FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            PlayerData data;
+            try { data = (PlayerData)bf.Deserialize(file); }
+            finally { file.Close(); }
 
             // The source is read before this check, so a taken target slot costs a read and writes
             // nothing.
@@ -461,9 +464,7 @@ public class GameControl : MonoBehaviour
                 sdata.SkillsUnlocked = SkillsUnlocked = data.SkillsUnlocked;
                 sdata.LoreViewed = LoreViewed = new List<string>();
                 sdata.LOPointsC = sdata.BeaconsC = sdata.FortressesC = sdata.RelationshipsC = sdata.LegendaryWepsC = sdata.MainQuestsC = sdata.SideQuestsC = sdata.FishC = sdata.MasksC = sdata.MatsC = sdata.FeathersC = sdata.HerptilesC = 0;
-                // HerptilesC is zeroed in the saved data but keeps its value in memory until the
-                // next load.
-                LOPointsC = BeaconsC = FortressesC = RelationshipsC = LegendaryWepsC = MainQuestsC = SideQuestsC = FishC = MasksC = MatsC = FeathersC = 0;
+                HerptilesC = LOPointsC = BeaconsC = FortressesC = RelationshipsC = LegendaryWepsC = MainQuestsC = SideQuestsC = FishC = MasksC = MatsC = FeathersC = 0;
                 sdata.ForestC = sdata.CityC = sdata.MtnsC = sdata.CavesC = sdata.DesertC = 0;
                 ForestC = CityC = MtnsC = CavesC = DesertC = 0;
                 sdata.Level = Level = data.Level;

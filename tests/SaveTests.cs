@@ -119,10 +119,11 @@ public class SaveTests
         gc.Load(1);
         gc.Level = 60; gc.Exp = 900000; gc.SkillPoints = 3; gc.TreeTwoSP = 5; gc.Attack = 7; gc.MonstersDefeated = 12;
         gc.SkillsUnlocked.Add("Roll"); gc.Achievements.Add("No More Distractions"); gc.collected.Add("Old Beacon");
-        gc.BossesDefeated.Add("Wyrm"); gc.LoreViewed.Add("Old Beacon"); gc.BeaconsC = 8; gc.PercentCompletion = 100;
+        gc.BossesDefeated.Add("Wyrm"); gc.LoreViewed.Add("Old Beacon"); gc.BeaconsC = 8; gc.PercentCompletion = 100; gc.HerptilesC = 4;
         gc.Save(false);
 
         gc.StartNewGamePlus(1, 2);
+        Assert.Equal(0, gc.HerptilesC);
         gc.Load(2);
         Assert.True(gc.NewGamePlus && gc.intro);
         Assert.Equal((60, 900000, 2130000, 900000f), (gc.Level, gc.Exp, gc.ExpToLevel, gc.PrevLevel));
