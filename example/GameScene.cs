@@ -469,7 +469,9 @@ public partial class GameScene
             }
             if (name == "Anticlimactic") ac.final = entry;
         }
-        Btn("Refresh", AchievementsMenu, null).gameObject.AddComponent<RefreshButton>();
+        var refresh = Child("Refresh", AchievementsMenu, true);
+        refresh.AddComponent<RefreshButton>();
+        Btn("Refresh", refresh, null);
     }
 
     /// <summary>The icons of an AchievementsController, as the scenes set them.</summary>

@@ -123,8 +123,9 @@ public partial class TitleScene
             int f = i + 1;
             LoadSlots[i] = Slot(LFiles, f, chievoPre);
             LoadSlots[i].onClick.AddListener(() => Intro.LoadToLevelMM(f));
-            DeleteButtons[i] = Btn("Delete " + f, deletes);
-            DeleteButtons[i].gameObject.AddComponent<DeleteButtonController>().filenumber = f;
+            var deleteHolder = Child("Delete " + f, deletes, true);
+            deleteHolder.AddComponent<DeleteButtonController>().filenumber = f;
+            DeleteButtons[i] = Btn("Delete " + f, deleteHolder);
             DeleteButtons[i].onClick.AddListener(() => DeleteModal.OpenAYSModal(f));
         }
         DeleteModal.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => DeleteModal.DeleteAreYouSure(true));

@@ -91,6 +91,17 @@ public class AreYouSureController : MonoBehaviour
         {
             gameObject.SetActive(false);
         }
+        // Focus goes back to the first interactable slot button, as when Cancel closes the modal.
+        GameObject t = null;
+        foreach (Transform child in LFiles.transform)
+        {
+            if (child.gameObject.GetComponent<Button>() != null && child.gameObject.GetComponent<Button>().interactable == true)
+            {
+                t = child.gameObject;
+                break;
+            }
+        }
+        EventSystem.current.SetSelectedGameObject(t, null);
     }
 
     public void NewGameCheck(int f)

@@ -15,8 +15,7 @@ public class ContinueButtonController : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("CurrentFile") && PlayerPrefs.GetInt("CurrentFile") > 0)
         {
-            // File info is read only once, so a file changed later in the menu isn't reflected in
-            // FI.
+            // Read here for Update's check; ContinueGame reads it again for the file it loads.
             FI = GameControl.control.ViewFileInfo(PlayerPrefs.GetInt("CurrentFile"));
         }
     }
@@ -51,6 +50,7 @@ public class ContinueButtonController : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("CurrentFile") && PlayerPrefs.GetInt("CurrentFile") > 0)
         {
+            FI = GameControl.control.ViewFileInfo(PlayerPrefs.GetInt("CurrentFile"));
             // Without the DLC, a new-game-plus save opens the missing-DLC notice instead of
             // loading.
             if (!GameControl.control.HasDLC && FI != null && FI.NewGamePlus)
@@ -60,7 +60,6 @@ public class ContinueButtonController : MonoBehaviour
             else
             {
                 int fileType = 1; // 1 for New 2 for NG+
-                // FI must be set here; it is null if no current file existed when Start ran.
                 if (FI.NewGamePlus)
                 {
                     fileType = 2;

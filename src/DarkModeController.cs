@@ -31,8 +31,8 @@ public class DarkModeController : MonoBehaviour
                 break;
         }
         text.gameObject.SetActive(true);
-        // Each press starts a new hide coroutine, so a quick second press can be hidden by the
-        // first press's timer.
+        // An earlier press's timer is stopped, so each message stays for its full four seconds.
+        StopAllCoroutines();
         StartCoroutine(HideDMText());
     }
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the delete button for a save slot only while that slot's file exists.
+/// Shows the delete button for a save slot, this object's first child, only while that slot's file
+/// exists; this object stays active so the check goes on while the button is hidden.
 /// </summary>
 public class DeleteButtonController : MonoBehaviour
 {
@@ -12,11 +13,11 @@ public class DeleteButtonController : MonoBehaviour
         // Checked every frame so the button disappears as soon as the file is deleted.
         if (GameControl.control.FileExists(filenumber) == false)
         {
-            gameObject.SetActive(false);
+            transform.GetChild(0).gameObject.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            transform.GetChild(0).gameObject.SetActive(true);
         }
     }
 }

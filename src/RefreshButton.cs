@@ -1,6 +1,7 @@
 /*
- * Keeps this object active only while the achievement list contains "Anticlimactic", checking
- * every frame and toggling only when the state differs.
+ * Keeps this object's first child, the button, active only while the achievement list contains
+ * "Anticlimactic", checking every frame and toggling only when the state differs; this object
+ * stays active so the check goes on while the button is hidden.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,16 +13,16 @@ public class RefreshButton : MonoBehaviour
     {
         if(GameControl.control.Achievements.Contains("Anticlimactic"))
         {
-            if(!gameObject.activeSelf)
+            if(!transform.GetChild(0).gameObject.activeSelf)
             {
-                gameObject.SetActive(true);
+                transform.GetChild(0).gameObject.SetActive(true);
             }
         }
         else
         {
-            if(gameObject.activeSelf)
+            if(transform.GetChild(0).gameObject.activeSelf)
             {
-                gameObject.SetActive(false);
+                transform.GetChild(0).gameObject.SetActive(false);
             }
         }
     }

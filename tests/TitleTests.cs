@@ -138,6 +138,9 @@ public class TitleTests
     {
         Harness.Title();
         Save(3, 20, 10, 0, true);
+        // A file made current after Start is read when Continue is pressed.
+        S.ContinueButton.GetComponent<ContinueButtonController>().ContinueGame();
+        Assert.True(S.MissingDLC.activeSelf);
         Restart();
         // Without the DLC the button stays hidden for a New Game Plus save, and the call opens the notice.
         Assert.False(S.ContinueButton.gameObject.activeSelf);
@@ -178,6 +181,7 @@ public class TitleTests
         Assert.True(S.DeleteButtons[0].Click());
         Assert.True(modal.GetChild(1).GetComponent<Button>().Click());
         Assert.True(GameControl.control.FileExists(1));
+        Assert.Same(S.LoadSlots[0].gameObject, EventSystem.current.currentSelectedGameObject);
         // Deleting another slot keeps the current file.
         Assert.True(S.DeleteButtons[0].Click());
         Assert.True(modal.GetChild(0).GetComponent<Button>().Click());
@@ -251,12 +255,19 @@ public class TitleTests
         // Without the DLC files the button hides and the path ends in the notice.
         Assert.False(S.NgpButton.gameObject.activeSelf);
         Assert.True(S.DefaultTitle.activeSelf);
+        S.MenuButtons.OpenMenu(S.LoadMenu);
+        Host.Frame();
         S.MenuButtons.OpenMenu(S.NgpMenu);
         Assert.True(S.NgpSources[0].Click());
         Assert.True(S.NgpTargets[1].Click());
         Assert.True(S.MissingDLC.activeSelf);
         Host.Seconds(1.5f);
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        // The slot written meanwhile shows its info and its delete button in the load menu.
+        S.MenuButtons.OpenMenu(S.LoadMenu);
+        Host.Frame();
+        Assert.True(S.LoadSlots[1].transform.Find("level").gameObject.activeSelf);
+        Assert.True(S.DeleteButtons[1].gameObject.activeInHierarchy);
         // With the DLC but no finished save the button hides too.
         Harness.Fresh();
         Harness.PlaceDlc();

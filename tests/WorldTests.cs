@@ -517,9 +517,12 @@ public class WorldTests
         Assert.Equal("locked", Icon("Mask Collector").sprite.name);
         var final = S.AchievementsGO.transform.Find("Anticlimactic");
         Assert.Equal("???", final.GetChild(1).GetComponent<TextMeshProUGUI>().text);
+        var refresh = S.AchievementsMenu.transform.Find("Refresh/Refresh").gameObject;
+        Assert.False(refresh.activeSelf);
         GC.Achievements.Add("Anticlimactic");
         Host.Frame();
         Assert.Equal("Anticlimactic", final.GetChild(1).GetComponent<TextMeshProUGUI>().text);
+        Assert.True(refresh.activeSelf);
     }
 
     [Fact]
