@@ -108,7 +108,7 @@ public class BossHPBars : MonoBehaviour
             int temp = HP;
             // Counts full million blocks above the remainder, which becomes the active bar;
             // 2,500,000 gives two extra bars and a 500,000 bar.
-            while(temp >= 0)
+            while(temp > 0)
             {
                 if(temp > max)
                 {
@@ -135,7 +135,7 @@ public class BossHPBars : MonoBehaviour
             currentBarMax = currentBarHP;
 
             maxHP = currentBarHP;
-            currentHP = currentBarHP;
+            currentHP = currentBarHP - savedDamage;
             bossNameGO.GetComponent<RectTransform>().anchoredPosition = new Vector3(3f, 60f, 0f);
             hpText.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(3f, 60f, 0f);
         }
@@ -204,8 +204,8 @@ public class BossHPBars : MonoBehaviour
                 //second is where calculations where it's higher than 1000000
                 while(temp >= 0)
                 {
-                    //this just means we have enough HP to take away the full damage no more bar shenanigans
-                    if(currentBarMax >= temp)
+                    //this just means we have enough HP (or no bar left to use up) to take away the full damage no more bar shenanigans
+                    if(currentBarHP >= temp || currentBarCount == 0)
                     {
                         currentBarHP -= temp;
                         leftOver = amount;

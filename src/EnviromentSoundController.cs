@@ -223,7 +223,7 @@ public class EnviromentSoundController : MonoBehaviour
         {
             t -= Time.deltaTime;
         }
-        else
+        else if (otherMusicActive == false)
         {
             if (NeedMusic == true)
             {

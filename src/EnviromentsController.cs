@@ -66,7 +66,7 @@ public class EnviromentsController : MonoBehaviour
                 {
                     ESC.PlayEnviroment(EnviromentName);
                 }
-                if (enviromentPlaying == false)
+                else if (enviromentPlaying == false)
                 {
                     ESC.PlayEnviroment(EnviromentName);
                     enviromentPlaying = true;

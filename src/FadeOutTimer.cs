@@ -8,6 +8,12 @@ public class FadeOutTimer : MonoBehaviour
     public float Timer = 20f;
     public Animator animator;
     public GameObject child;
+    private float startTimer;
+
+    private void Start()
+    {
+        startTimer = Timer;
+    }
 
     private void Update()
     {
@@ -15,13 +21,18 @@ public class FadeOutTimer : MonoBehaviour
         {
             if (Timer > 0)
             {
-                // Timer is never reset, so once it runs out the trigger is set again every frame.
+                // Once it runs out the trigger is set again every frame until the child is hidden.
                 Timer -= Time.deltaTime;
             }
             else
             {
                 animator.SetTrigger("TimerDone");
             }
+        }
+        else
+        {
+            // A later showing waits the full time again.
+            Timer = startTimer;
         }
     }
 }

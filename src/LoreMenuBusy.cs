@@ -49,8 +49,8 @@ public class LoreMenuBusy : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
             return;
         }
         // Entries sit two or three levels below the scroll content, depending on whether they are
-        // nested inside an Info group.
-        if (selected.transform.parent.parent == contentPanel.transform || selected.transform.parent.parent.parent == contentPanel.transform) {
+        // nested inside an Info group; an object under a root has no third level to compare.
+        if (selected.transform.parent.parent == contentPanel.transform || (selected.transform.parent.parent != null && selected.transform.parent.parent.parent == contentPanel.transform)) {
             if (selected != Top) {
                 // Only a newly selected entry sets busy, so the tabs stay usable after the mouse
                 // has left the list; Cancel and up on Top are read on every frame.

@@ -18,7 +18,7 @@ public class MonsterDisplay : MonoBehaviour
     private void Start()
     {
         count = GameControl.control.MonstersDefeated;
-        monsterCountDisplay.SetText(count.ToString());
+        monsterCountDisplay.SetText(count > 99999 ? "99999+" : count.ToString());
     }
 
     private void Update()
@@ -27,8 +27,7 @@ public class MonsterDisplay : MonoBehaviour
         {
             count = GameControl.control.MonstersDefeated;
             string txt = count.ToString();
-            // Counts above 99999 show as "99999+" on redraws. The first draw in Start shows the
-            // raw number.
+            // Counts above 99999 show as "99999+", as on the first draw in Start.
             if(count > 99999)
             {
                 txt = "99999+";

@@ -408,7 +408,7 @@ public class PickUpManager : MonoBehaviour
                 }
             }
 
-            if (pressed != -1)
+            if (pressed != -1 && buttonPressed != null)
             {
                 // The expected answer is always the head of the list, and a correct press removes
                 // it. cur tracks which arrow in the panel to fade, and it matches the list head

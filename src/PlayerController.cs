@@ -73,6 +73,10 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private float storedSpeedMultiplier;
    private PickUpManager pickUpManager;
+   /// <summary>
+   /// A Roll press read in Update and kept for the next physics step, which clears it.
+   /// </summary>
+   private bool rollPressed;
 
    private void Awake()
    {
@@ -119,6 +123,10 @@ public class PlayerController : MonoBehaviour
             {
                 pickUpManager.EVChangeColors(false);
             }
+         }
+         if (Input.GetButtonDown("Roll"))
+         {
+            rollPressed = true;
          }
     }
 
@@ -179,7 +187,7 @@ public class PlayerController : MonoBehaviour
 
          if(GameControl.control.SkillsUnlocked.Contains("Roll"))
          {
-            if (Input.GetButtonDown("Roll") && !rolling)
+            if (rollPressed && !rolling)
             {
                // While the coroutine runs, rolling stays true and the walking branch leaves
                // velocity to RollPlayer.
@@ -195,6 +203,7 @@ public class PlayerController : MonoBehaviour
          rb2d.velocity = transform.rotation * Vector2.up * (moveVertical) * (speed + GameControl.control.SkillSpeed) * speedMultiplier;
          ProgressStepCycle(moveVertical, moveVertical);
       }
+      rollPressed = false;
     }
 
    private void OnTriggerEnter2D(Collider2D other)

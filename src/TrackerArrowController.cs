@@ -52,8 +52,7 @@ public class TrackerArrowController : MonoBehaviour
             {
                 secondEnding = false;
             }
-            // A null BossesDefeated skips this check, but IsCompleted reads its Count for "Bosses"
-            // without a null check.
+            // A null BossesDefeated skips this check, as it does in IsCompleted for "Bosses".
             if (GameControl.control.BossesDefeated != null && GameControl.control.BossesDefeated.Count == 48)
             {
                 secondEnding = false;
@@ -228,7 +227,7 @@ public class TrackerArrowController : MonoBehaviour
                 }
                 break;
             case "Bosses":
-                if (GameControl.control.BossesDefeated.Count == BossMax)
+                if (GameControl.control.BossesDefeated != null && GameControl.control.BossesDefeated.Count == BossMax)
                 {
                     complete = true;
                 }

@@ -1,7 +1,7 @@
 /*
  * Dungeon chest. Touching a normal chest hides it and collects it while Attack is below 100.
  * Touching a mimic starts combat with HP instead. CollectTreasure raises Attack by attAmount
- * (capped at 99) and SkillSpeed by 0.01, or 0.02 for a mimic (capped at 2). It also posts
+ * (capped at 99, where it shows "Maxed" instead) and SkillSpeed by 0.01, or 0.02 for a mimic (capped at 2). It also posts
  * notifications, plays the chest sound and updates achievements. It finally clears isMimic, so the
  * chest is normal again unless DungeonSpawner rolls another mimic.
  */
@@ -52,7 +52,7 @@ public class TreasureController : MonoBehaviour
 
     public void CollectTreasure()
     {
-        if(GameControl.control.Attack < 100)
+        if(GameControl.control.Attack < 99)
         {
             // Example: Attack 98 with a mimic's 2 becomes 100, which is clamped to 99, yet the
             // notice still reads "+2".
@@ -61,7 +61,6 @@ public class TreasureController : MonoBehaviour
             {
                 GameControl.control.Attack = 99;
             }
-            GameControl.control.Save(true);
             this.gameObject.SetActive(false);
             string[] strings = { "+" + attAmount };
             uIManager.Notify(strings, true);
@@ -83,6 +82,7 @@ public class TreasureController : MonoBehaviour
             string[] strings = { "Speed Increased!" };
             uIManager.Notify(strings, false);
         }
+        GameControl.control.Save(true);
 
         AkSoundEngine.PostEvent("chest", player);
         // Achievements see the mimic flag before it is cleared below.

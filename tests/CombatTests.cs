@@ -280,14 +280,14 @@ public class CombatTests
     public void ChestCapsAndTheMimic()
     {
         Harness.NewGame();
-        // Attack 99 stays 99, speed stops at 2 without its notice; from 100 the chest only vanishes.
+        // Attack 99 stays 99 and shows "Maxed", speed stops at 2 without its notice; from 100 the chest only vanishes.
         EnterDungeon();
         GC.Attack = 99;
         GC.SkillSpeed = 1.995f;
         Touch(Chest);
         Assert.Equal(99, GC.Attack);
         Assert.Equal(2f, GC.SkillSpeed);
-        Assert.True(Notified("+1"));
+        Assert.True(Notified("Maxed"));
         Assert.False(Notified("Speed Increased!"));
         Host.AnimationEvent(S.Transition, "TriggerMove");
         ClearNotices();
@@ -439,6 +439,19 @@ public class CombatTests
         Assert.Equal(more, GC.finalBossDamage);
         GC.Load(1);
         Assert.Equal(more, GC.finalBossDamage);
+        // A million-HP blow on a partly spent bar uses up the next bar and leaves the same share.
+        Touch(S.FinalBoss);
+        float share = BossBar.fill.fillAmount;
+        BossBar.UpdateBossHP(1000000);
+        Assert.False(extra.GetChild(0).GetChild(0).gameObject.activeSelf);
+        Assert.Equal(share, BossBar.fill.fillAmount, 4);
+        // An exact multiple of a million keeps a full active bar; a boss within one bar keeps its saved damage.
+        BossBar.InitiateBossHPBar(2000000, "Lad");
+        BossBar.UpdateBossHP(100);
+        Assert.True(extra.GetChild(0).GetChild(0).gameObject.activeSelf);
+        GC.finalBossDamage = 1000;
+        BossBar.InitiateBossHPBar(40000, "Lad", GC.finalBossDamage);
+        Assert.Equal("39000 / 40000", BossBar.hpText.text);
     }
 
 

@@ -113,9 +113,11 @@ public class WorldTests
         GC.SkillsUnlocked.Add("Roll");
         Input.SetAxis("Horizontal", 1);
         Host.Frames(3);
+        // A press on a frame without a physics step still rolls.
         Input.Press("Roll");
-        Host.Frames(2);
+        Host.Frame(0.001f);
         Input.Release("Roll");
+        Host.Frames(2);
         Assert.True(AkSoundEngine.WasPosted("roll"));
         Assert.True(rb.velocity.x > 6);
     }
@@ -762,6 +764,13 @@ public class WorldTests
         AkSoundEngine.FireCallbacks(AkCallbackType.AK_MusicSyncExit);
         Host.Seconds(10.1f);
         Assert.True(AkSoundEngine.WasPosted("music"));
+        // Ending under dungeon music, it waits for the dungeon to end.
+        S.Player.GetComponent<EnviromentSoundController>().PlayDungeonMusic(Difficulty.Easy);
+        AkSoundEngine.Posted.Clear();
+        AkSoundEngine.FireCallbacks(AkCallbackType.AK_MusicSyncExit);
+        Host.Seconds(10.1f);
+        Assert.False(AkSoundEngine.WasPosted("music"));
+        S.Player.GetComponent<EnviromentSoundController>().StopDungeonMusic();
         // Distance fade.
         S.Player.transform.position = forest.transform.position + new Vector3(13, 0, 0);
         Host.Frame();
