@@ -30,7 +30,10 @@ public class FileInfoControllor : MonoBehaviour
                 title.transform.GetChild(0).gameObject.SetActive(false);
             }
             // Shown again in case an earlier call found the slot empty and hid them.
-            time.SetActive(true); level.SetActive(true); percent.SetActive(true); chievos.SetActive(true);
+            time.SetActive(true);
+            level.SetActive(true);
+            percent.SetActive(true);
+            chievos.SetActive(true);
             level.GetComponent<TextMeshProUGUI>().SetText("Lv " + fileinfo.Level);
             if (ngpMenu)
             {

@@ -184,8 +184,14 @@ public class GameControl : MonoBehaviour
             bf.Binder = new PlayerDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/savegame"+ filetoload + ".dat", FileMode.Open);
             PlayerData data;
-            try { data = (PlayerData)bf.Deserialize(file); }
-            finally { file.Close(); }
+            try
+            {
+                data = (PlayerData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
             // Set only after a successful read, so a failed load keeps the previous slot as the
             // save target.
             PlayerPrefs.SetInt("CurrentFile", filetoload);
@@ -324,8 +330,14 @@ public class GameControl : MonoBehaviour
             bf.Binder = new PlayerDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/savegame" + filetoload + ".dat", FileMode.Open);
             PlayerData data;
-            try { data = (PlayerData)bf.Deserialize(file); }
-            finally { file.Close(); }
+            try
+            {
+                data = (PlayerData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
             filedata.Achievements = data.Achievements;
             filedata.PercentCompletion = data.PercentCompletion;
             filedata.PlayTime = data.PlayTime;
@@ -442,8 +454,14 @@ public class GameControl : MonoBehaviour
             bf.Binder = new PlayerDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/savegame" + filetoload + ".dat", FileMode.Open);
             PlayerData data;
-            try { data = (PlayerData)bf.Deserialize(file); }
-            finally { file.Close(); }
+            try
+            {
+                data = (PlayerData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
 
             // The source is read before this check, so a taken target slot costs a read and writes
             // nothing.

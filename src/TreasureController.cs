@@ -1,9 +1,10 @@
 /*
  * Dungeon chest. Touching a normal chest hides it and collects it while Attack is below 100.
  * Touching a mimic starts combat with HP instead. CollectTreasure raises Attack by attAmount
- * (capped at 99, where it shows "Maxed" instead) and SkillSpeed by 0.01, or 0.02 for a mimic (capped at 2). It also posts
- * notifications, plays the chest sound and updates achievements. It finally clears isMimic, so the
- * chest is normal again unless DungeonSpawner rolls another mimic.
+ * (capped at 99, where it shows "Maxed" instead) and SkillSpeed by 0.01, or 0.02 for a mimic
+ * (capped at 2). It also posts notifications, plays the chest sound, saves and updates
+ * achievements. It finally clears isMimic, so the chest is normal again unless DungeonSpawner rolls
+ * another mimic.
  */
 using UnityEngine;
 
