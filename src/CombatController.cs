@@ -686,7 +686,7 @@ public class CombatController : MonoBehaviour
                     ESC.PlayBossMusic();
                     yield return new WaitForSeconds(1.95f);
                     // The division is done on the integers before rounding.
-                    HP = Mathf.RoundToInt((float)(HP / 2));
+                    HP = Mathf.RoundToInt(HP / 2);
                     currentHP = HP;
                     bossHPBars.InitiateBossHPBar(HP, enemy.name, 0);
                     combatUI.SetActive(true);

@@ -195,7 +195,7 @@ public class EnviromentSoundController : MonoBehaviour
         // Regions with no count, or not listed, report 0 so the division by zero is avoided.
         if (max > 0)
         {
-            percentage = (float)((double)current / (double)max);
+            percentage = (float)current / max;
         }
         else
         {

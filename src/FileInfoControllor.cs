@@ -48,7 +48,7 @@ public class FileInfoControllor : MonoBehaviour
             }
 
             //converting seconds to hours and minutes
-            double hours = (float)Math.Floor((double)(fileinfo.PlayTime / 3600f));
+            double hours = Math.Floor(fileinfo.PlayTime / 3600f);
             int roundedHours = Mathf.RoundToInt((float)hours);
             int roundedMins = Mathf.FloorToInt((fileinfo.PlayTime - roundedHours * 3600) / 60f);
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -10,7 +9,6 @@ using TMPro;
 public class PickUpCompletionController : MonoBehaviour
 {
     public GameObject Fis, Bea, Loo, For, Rel, Leg, Mat, Mai, Sid, Fea, Mas, Her, Boss, player, tracker, FisP, BeaP, LooP, ForP, RelP, LegP, MatP, MaiP, SidP, FeaP, MasP, HerP, BossP, TooltipWrap;
-    private static Dictionary<string, int> ac, ad;
 
     /// <summary>
     /// wrap must match one of the category names exactly; unknown names are ignored.

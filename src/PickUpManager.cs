@@ -141,39 +141,38 @@ public class PickUpManager : MonoBehaviour
     {
         // The camera size is captured once here as the rest size that the zoom-out returns to.
         CameraSizeStart = cam.GetComponent<Camera>().orthographicSize;
-        // The ternary does nothing, since childCount is never negative. Each total is the number
-        // of direct children under its category.
-        FishMax = FishWrap.transform.childCount > 0 ? (FishWrap.transform.childCount) : (0);
+        // Each total is the number of direct children under its category.
+        FishMax = FishWrap.transform.childCount;
         UpdatePickUpText(FishWrap, GameControl.control.FishC, FishMax);
 
-        SideQuestsMax = SideQuestsWrap.transform.childCount > 0 ? (SideQuestsWrap.transform.childCount) : (0);
+        SideQuestsMax = SideQuestsWrap.transform.childCount;
         UpdatePickUpText(SideQuestsWrap, GameControl.control.SideQuestsC, SideQuestsMax);
 
-        MainQuestsMax = MainQuestsWrap.transform.childCount > 0 ? (MainQuestsWrap.transform.childCount) : (0);
+        MainQuestsMax = MainQuestsWrap.transform.childCount;
         UpdatePickUpText(MainQuestsWrap, GameControl.control.MainQuestsC, MainQuestsMax);
 
-        LegendaryWepsMax = LegendaryWepsWrap.transform.childCount > 0 ? (LegendaryWepsWrap.transform.childCount) : (0);
+        LegendaryWepsMax = LegendaryWepsWrap.transform.childCount;
         UpdatePickUpText(LegendaryWepsWrap, GameControl.control.LegendaryWepsC, LegendaryWepsMax);
 
-        RelationshipsMax = RelationshipsWrap.transform.childCount > 0 ? (RelationshipsWrap.transform.childCount) : (0);
+        RelationshipsMax = RelationshipsWrap.transform.childCount;
         UpdatePickUpText(RelationshipsWrap, GameControl.control.RelationshipsC, RelationshipsMax);
 
-        FortressesMax = FortressesWrap.transform.childCount > 0 ? (FortressesWrap.transform.childCount) : (0);
+        FortressesMax = FortressesWrap.transform.childCount;
         UpdatePickUpText(FortressesWrap, GameControl.control.FortressesC, FortressesMax);
 
-        BeaconsMax = BeaconsWrap.transform.childCount > 0 ? (BeaconsWrap.transform.childCount) : (0);
+        BeaconsMax = BeaconsWrap.transform.childCount;
         UpdatePickUpText(BeaconsWrap, GameControl.control.BeaconsC, BeaconsMax);
 
-        LOPointsMax = LOPointsWrap.transform.childCount > 0 ? (LOPointsWrap.transform.childCount) : (0);
+        LOPointsMax = LOPointsWrap.transform.childCount;
         UpdatePickUpText(LOPointsWrap, GameControl.control.LOPointsC, LOPointsMax);
 
-        MasksMax = MasksWrap.transform.childCount > 0 ? (MasksWrap.transform.childCount) : (0);
+        MasksMax = MasksWrap.transform.childCount;
         UpdatePickUpText(MasksWrap, GameControl.control.MasksC, MasksMax);
 
-        FeathersMax = FeathersWrap.transform.childCount > 0 ? (FeathersWrap.transform.childCount) : (0);
+        FeathersMax = FeathersWrap.transform.childCount;
         UpdatePickUpText(FeathersWrap, GameControl.control.FeathersC, FeathersMax);
 
-        HerptilesMax = HerptilesWrap.transform.childCount > 0 ? (HerptilesWrap.transform.childCount) : (0);
+        HerptilesMax = HerptilesWrap.transform.childCount;
         UpdatePickUpText(HerptilesWrap, GameControl.control.HerptilesC, HerptilesMax);
 
         // Materials sit two levels deep, in groups, so their total is the sum of each group's
@@ -239,7 +238,7 @@ public class PickUpManager : MonoBehaviour
 
 
         ChallengesLeft = buttonPressed.Count;
-        AkSoundEngine.SetRTPCValue("ChallengesLeft", (float)ChallengesLeft);
+        AkSoundEngine.SetRTPCValue("ChallengesLeft", ChallengesLeft);
 
         // The parent object's name doubles as the Wwise switch value, so category object names
         // must match the switch states in the sound bank.
@@ -255,7 +254,7 @@ public class PickUpManager : MonoBehaviour
             {
                 AkSoundEngine.SetSwitch("relationship_switch", "female", gameObject);
             }
-            AkSoundEngine.SetRTPCValue("RelVoicePitch", (float)relationshipVars.relationship_pitch);
+            AkSoundEngine.SetRTPCValue("RelVoicePitch", relationshipVars.relationship_pitch);
         }
         AkSoundEngine.PostEvent("pu_loop", gameObject);
         yield return null;
@@ -297,7 +296,6 @@ public class PickUpManager : MonoBehaviour
 
 
         //zoom vars
-        float startTime = Time.time;
         float CurrentCamPos = cam.GetComponent<Camera>().orthographicSize;
         float zoomDest = cam.GetComponent<Camera>().orthographicSize + ZoomAmount;
 
@@ -430,7 +428,7 @@ public class PickUpManager : MonoBehaviour
                     buttonPressed.RemoveAt(0);
 
                     ChallengesLeft = buttonPressed.Count;
-                    AkSoundEngine.SetRTPCValue("ChallengesLeft", (float)ChallengesLeft);
+                    AkSoundEngine.SetRTPCValue("ChallengesLeft", ChallengesLeft);
                 }
 
                 else
@@ -545,7 +543,7 @@ public class PickUpManager : MonoBehaviour
         //CAN ONLY USE THIS FUNCTION FOR PICKUPS. .. not challenges
         int matCount = matCollector.CheckMatsLeft();
 
-        AkSoundEngine.SetRTPCValue("MatsLeft", (float)matCount);
+        AkSoundEngine.SetRTPCValue("MatsLeft", matCount);
 
         AkSoundEngine.SetSwitch("pickup_type", other.transform.parent.parent.gameObject.name, gameObject);
         AkSoundEngine.PostEvent("pu_success", gameObject);
@@ -806,7 +804,7 @@ public class PickUpManager : MonoBehaviour
             {
                 // ChallengesLeft is never changed by this challenge. It resends whatever the last
                 // arrow challenge left there.
-                AkSoundEngine.SetRTPCValue("ChallengesLeft", (float)ChallengesLeft);
+                AkSoundEngine.SetRTPCValue("ChallengesLeft", ChallengesLeft);
             }
 
             yield return null;
@@ -1038,7 +1036,7 @@ public class PickUpManager : MonoBehaviour
         StatsWrapGO.GetComponent<PickUpCompletionController>().UpdatePUCompletion(wrap.name, count, max, PUP);
         RegionWrapGO.GetComponent<RegionCompletionController>().UpdateRegionCompletion();
         int i = Mathf.RoundToInt(PUP * 100);
-        AkSoundEngine.SetRTPCValue(wrap.name, (float)i);
+        AkSoundEngine.SetRTPCValue(wrap.name, i);
     }
 
     /// <summary>
@@ -1063,7 +1061,7 @@ public class PickUpManager : MonoBehaviour
     {
         PickUpP = PickUpPercentage();
         GameControl.control.PercentCompletion = PickUpP;
-        AkSoundEngine.SetRTPCValue("Completion", (float)PickUpP);
+        AkSoundEngine.SetRTPCValue("Completion", PickUpP);
     }
 
 

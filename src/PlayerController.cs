@@ -168,7 +168,7 @@ public class PlayerController : MonoBehaviour
             // Atan2(-x, y) measures the angle from straight up, so input (1, 0) gives -90 degrees
             // and turns an up-facing sprite to the right.
             float AngleRad = Mathf.Atan2(-moveHorizontal, moveVertical);
-            float AngleDeg = (180 / Mathf.PI) * AngleRad;
+            float AngleDeg = Mathf.Rad2Deg * AngleRad;
 
             // Rotation only changes while moving, so the player keeps its last facing when input
             // stops.
@@ -397,7 +397,7 @@ public class PlayerController : MonoBehaviour
         // same time formula as walking, but slightly faster to acct for running
         if (rb2d.velocity.sqrMagnitude > 0 && (moveHorizontal != 0 || moveVertical != 0))
         {
-            if(pickUpManager.movement && pickUpManager.movement)
+            if(pickUpManager.movement)
             {
                 StepCycle += rb2d.velocity.magnitude + (speed + 11 + GameControl.control.SkillSpeed) * speedMultiplier;
             }

@@ -37,7 +37,7 @@ public class RegionCompletionController : MonoBehaviour
         float percent = 0f;
         if (max > 0)
         {
-            percent = (float)((double)count / max);
+            percent = (float)count / max;
         }
         else 
         {
