@@ -3,7 +3,8 @@ using UnityEngine.UI;
 using TMPro;
 
 /// <summary>
-/// Fades the banner in, holds it, fades it out and then hides it, driving both alphas from f.
+/// Fades the banner in, holds it, fades it out and then hides it, driving both alphas from one
+/// value.
 /// </summary>
 public class BigTextFade : MonoBehaviour
 {
@@ -14,7 +15,7 @@ public class BigTextFade : MonoBehaviour
     float fadeOutTimer;
     float fadeInTimerMax;
     float fadeOutTimerMax;
-    float f;
+    float alpha;
     Color imgColor;
     Color textColor;
     void Update()
@@ -23,23 +24,23 @@ public class BigTextFade : MonoBehaviour
         {
             if(fadeInTimer > 0f)
             {
-                // f rises from 0 to 1 over the fade in; a fadeInTime of zero skips straight to the
-                // hold.
-                f = 1f - (fadeInTimer/fadeInTimerMax);
+                // alpha rises from 0 to 1 over the fade in; a fadeInTime of zero skips straight to
+                // the hold.
+                alpha = 1f - (fadeInTimer/fadeInTimerMax);
                 fadeInTimer -= Time.deltaTime;
             }
             else if(activeTimer > 0f)
             {
                 activeTimer -= Time.deltaTime;
-                if(f < 1f)
+                if(alpha < 1f)
                 {
                     // Snaps to full alpha in case the last fade frame stopped short of 1.
-                    f = 1f;
+                    alpha = 1f;
                 }
             }
             else if(fadeOutTimer > 0f)
             {
-                f = (fadeOutTimer/fadeOutTimerMax);
+                alpha = (fadeOutTimer/fadeOutTimerMax);
                 fadeOutTimer -= Time.deltaTime;
             }
             else
@@ -47,10 +48,10 @@ public class BigTextFade : MonoBehaviour
                 // Deactivating stops Update, so the timers must be reset through InitializeBigText
                 // before the next showing.
                 gameObject.SetActive(false);
-                f = 0f;
+                alpha = 0f;
             }
-            imgColor.a = f;
-            textColor.a = f;
+            imgColor.a = alpha;
+            textColor.a = alpha;
             img.color = imgColor;
             text.color = textColor;
         }
@@ -65,7 +66,7 @@ public class BigTextFade : MonoBehaviour
         // Current colours are captured so only their alpha is changed by the fade.
         imgColor = img.color;
         textColor = text.color;
-        f = 0f;
+        alpha = 0f;
         gameObject.SetActive(true);
     }
 }

@@ -85,7 +85,7 @@ public class BossHPBars : MonoBehaviour
         }
         
         // Each stacked bar holds one million HP; only totals above this get extra bars.
-        int max = 1000000;
+        int hpPerBar = 1000000;
         if(savedDamage > 0)
         {
             maxHP = HP;
@@ -99,7 +99,7 @@ public class BossHPBars : MonoBehaviour
         maxBarCount = 0;
         bossName.SetText(title);
         hpText.SetText(currentHP + " / " +  maxHP);
-        if(HP > max)
+        if(HP > hpPerBar)
         {
             bossNameGO.GetComponent<RectTransform>().anchoredPosition = new Vector3(3f, 95f, 0f);
             //below is where we create the extra hp bars basically
@@ -110,7 +110,7 @@ public class BossHPBars : MonoBehaviour
             // 2,500,000 gives two extra bars and a 500,000 bar.
             while(temp > 0)
             {
-                if(temp > max)
+                if(temp > hpPerBar)
                 {
                     currentBarCount++;
                     // extraBars needs at least as many children as full blocks, or GetChild
@@ -123,7 +123,7 @@ public class BossHPBars : MonoBehaviour
                     currentBarHP = temp;
                     currentBarMax = currentBarHP;
                 }
-                temp -= max;
+                temp -= hpPerBar;
             }
             extraBars.SetActive(true);
             maxBarCount = currentBarCount;
@@ -172,11 +172,11 @@ public class BossHPBars : MonoBehaviour
         //this is the leftover you can do with damage overlap
         int leftOver = 0;
         //this is an arbitrary number to separate bars, can be lowered or raised
-        int max = 1000000;
+        int hpPerBar = 1000000;
         //start with a check if we have extraBars
         if(maxBarCount > 0)
         {
-            if(amount < max)
+            if(amount < hpPerBar)
             {
                 //first is where damage is LOWER than 1000000
                 //this is the simplest calculation
@@ -189,8 +189,8 @@ public class BossHPBars : MonoBehaviour
                     // the excess.
                     leftOver = currentBarHP;
                     //this is inside here bcause off negatives or 0 throwing off byHP/byMax
-                    currentBarHP = max;
-                    currentBarMax = max;
+                    currentBarHP = hpPerBar;
+                    currentBarMax = hpPerBar;
                     //we use += because we can assume leftover is 0 or negative
                     currentBarHP += leftOver;
                     Transform t = extraBars.transform.GetChild(currentBarCount - 1);
@@ -216,8 +216,8 @@ public class BossHPBars : MonoBehaviour
                         leftOver = currentBarHP;
                         Transform t = extraBars.transform.GetChild(currentBarCount - 1);
                         t.GetChild(0).gameObject.SetActive(false);  
-                        currentBarHP = max;
-                        currentBarMax = max;
+                        currentBarHP = hpPerBar;
+                        currentBarMax = hpPerBar;
                         currentBarCount--;
                     }
 

@@ -30,7 +30,7 @@ public class CombatController : MonoBehaviour
     private BossStage stage;
     private Camera mainCam;
     private Vector3 newCamVec, currentCamVec;
-    private float currentIntensity, newIntensity, currentCamPos, newCamPos, camTimer = 1, currentCamTimer, musicTimer, combatTime, rotateAmount;
+    private float currentIntensity, newIntensity, currentCamSize, newCamSize, camTimer = 1, currentCamTimer, musicTimer, combatTime, rotateAmount;
     private EnviromentSoundController ESC;
     private CombatTutorial combatTutorial;
     private BigTextFade bigTextFade;
@@ -70,7 +70,7 @@ public class CombatController : MonoBehaviour
             float t = currentCamTimer / camTimer;
             float b = t * t * (3 - 2 * t); //smoothstep
 
-            mainCam.orthographicSize = Mathf.Lerp(currentCamPos, newCamPos, b);
+            mainCam.orthographicSize = Mathf.Lerp(currentCamSize, newCamSize, b);
 
             vignette.intensity.value = Mathf.Lerp(currentIntensity, newIntensity, t);
 
@@ -486,16 +486,16 @@ public class CombatController : MonoBehaviour
                     if (!boss && !mimic)
                     {
                         currentHP -= damage;
-                        float fill_ = 0;
+                        float enemyFill = 0;
                         if (currentHP <= 0)
                         {
-                            fill_ = 0;
+                            enemyFill = 0;
                         }
                         else
                         {
-                            fill_ = (float)currentHP / (float)HP;
+                            enemyFill = (float)currentHP / (float)HP;
                         }
-                       fill.fillAmount = fill_;
+                       fill.fillAmount = enemyFill;
                     }
                     else
                     {
@@ -542,16 +542,16 @@ public class CombatController : MonoBehaviour
                     if (!boss && !mimic)
                     {
                         currentHP -= damage;
-                        float fill_ = 0;
+                        float enemyFill = 0;
                         if (currentHP <= 0)
                         {
-                            fill_ = 0;
+                            enemyFill = 0;
                         }
                         else
                         {
-                            fill_ = (float)currentHP / (float)HP;
+                            enemyFill = (float)currentHP / (float)HP;
                         }
-                        fill.fillAmount = fill_;
+                        fill.fillAmount = enemyFill;
                     }
                     else
                     {
@@ -781,25 +781,25 @@ public class CombatController : MonoBehaviour
     /// Sets the targets for Update to ease toward over time seconds. It does nothing without an
     /// active vignette, so only boss fights move the camera.
     /// </summary>
-    private void StartCameraTransition(Transform enemy, float time, float v, float s)
+    private void StartCameraTransition(Transform enemy, float time, float vignetteIntensity, float camSize)
     {
         if (vignette != null)
         {
-            currentCamPos = mainCam.orthographicSize;
+            currentCamSize = mainCam.orthographicSize;
             currentIntensity = vignette.intensity.value;
             currentCamTimer = 0;
             currentCamVec = new Vector3(mainCameraScript.offset.x, mainCameraScript.offset.y, -50);
-            Vector3 plaPerp = player.transform.position - enemy.position;
+            Vector3 enemyToPlayer = player.transform.position - enemy.position;
             // The offset scales with how far the size shrinks from cameraOSize. Size 4.2 gives a
             // factor of about 0.133, size 3 gives about 0.333, and size 5 gives 0, which recentres
             // the camera.
-            float newCamMod = (cameraOSize - s) / 6;
+            float newCamMod = (cameraOSize - camSize) / 6;
             // The offset points from the player toward the foe. The z value of -50 keeps the
             // camera in front of the scene.
-            newCamVec = -plaPerp * newCamMod;
+            newCamVec = -enemyToPlayer * newCamMod;
             newCamVec = new Vector3(newCamVec.x, newCamVec.y, -50);
-            newIntensity = v;
-            newCamPos = s;
+            newIntensity = vignetteIntensity;
+            newCamSize = camSize;
             camTimer = time;
             movingCam = true;
         }
@@ -991,8 +991,8 @@ public class CombatController : MonoBehaviour
 
         damageAmount = Mathf.RoundToInt(dmgRaw);
 
-        GameObject dtobj = Instantiate(DamagePopup, target.transform.position, Quaternion.identity);
-        DamagePopUp dt = dtobj.GetComponent<DamagePopUp>();
+        GameObject popUpObject = Instantiate(DamagePopup, target.transform.position, Quaternion.identity);
+        DamagePopUp popUp = popUpObject.GetComponent<DamagePopUp>();
 
         GameObject slashObj = Instantiate(slash, target.transform.position, Quaternion.identity);
         slashObj.transform.rotation = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(0f, 360f));
@@ -1014,7 +1014,7 @@ public class CombatController : MonoBehaviour
             }
         }
         AkSoundEngine.PostEvent("damage", player);
-        dt.Setup(damageAmount, crit);
+        popUp.Setup(damageAmount, crit);
         target.GetComponent<TakeDamage>().InitiateBlink();
         if (crit)
         {

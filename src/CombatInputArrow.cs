@@ -11,7 +11,7 @@ public class CombatInputArrow : MonoBehaviour
     public bool correct;
 
     private Image self; 
-    private float t, f;
+    private float t, alpha;
     private float tMax = 0.1f;
     
     private void Start()
@@ -30,8 +30,8 @@ public class CombatInputArrow : MonoBehaviour
     private void Update()
     {
         t -= Time.deltaTime;
-        f = t / tMax;
-        self.color = new Color(self.color.r, self.color.g, self.color.b, f);
+        alpha = t / tMax;
+        self.color = new Color(self.color.r, self.color.g, self.color.b, alpha);
         Destroy(gameObject, tMax);
     }
 }

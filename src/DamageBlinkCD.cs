@@ -8,7 +8,7 @@ public class DamageBlinkCD : MonoBehaviour
 {
     private SpriteRenderer self;
     private float t;
-    private float f;
+    private float alpha;
     private float tMax = 0.1f;
     
     private void Start()
@@ -20,8 +20,8 @@ public class DamageBlinkCD : MonoBehaviour
     private void Update()
     {
         t -= Time.deltaTime;
-        f = t / tMax;
-        self.color = new Color(self.color.r, self.color.g, self.color.b, f);
+        alpha = t / tMax;
+        self.color = new Color(self.color.r, self.color.g, self.color.b, alpha);
         Destroy(gameObject, tMax);
     }
 }

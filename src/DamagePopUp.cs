@@ -24,10 +24,10 @@ public class DamagePopUp : MonoBehaviour
     public void Setup(int damageAmount, bool isCrit = false)
     {
         // Crits use size 28, all other hits use 24.
-        int fontMin = 24;
+        int fontSize = 24;
         if(isCrit)
         {
-            fontMin += 4;
+            fontSize += 4;
             textMesh.enableVertexGradient = true;
             textMesh.SetText(damageAmount.ToString() + "!");
         } else
@@ -57,7 +57,7 @@ public class DamagePopUp : MonoBehaviour
             scaleX += -.5f;
         }
 
-        textMesh.fontSize = fontMin;
+        textMesh.fontSize = fontSize;
         textColor = textMesh.color;
         disappearTimer = 0.8f;
     }

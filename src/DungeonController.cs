@@ -82,15 +82,15 @@ public class DungeonController : MonoBehaviour
             // Every difficulty other than Easy draws from the hard pool.
             if (currentDifficulty == Difficulty.Easy)
             {
-                // The integer Random.Range excludes its upper bound, so num runs from 0 to
+                // The integer Random.Range excludes its upper bound, so index runs from 0 to
                 // Length-1.
-                int num = Random.Range(0, easyDungeons.Length);
-                dungeonSpawnerGO = easyDungeons[num];
+                int index = Random.Range(0, easyDungeons.Length);
+                dungeonSpawnerGO = easyDungeons[index];
             }
             else
             {
-                int num = Random.Range(0, hardDungeons.Length);
-                dungeonSpawnerGO = hardDungeons[num];
+                int index = Random.Range(0, hardDungeons.Length);
+                dungeonSpawnerGO = hardDungeons[index];
             }
         } else
         {

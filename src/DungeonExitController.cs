@@ -17,7 +17,7 @@ public class DungeonExitController : MonoBehaviour
     private bool leaving;
     public float timer = 1.5f;
     private float t;
-    private float f;
+    private float progress;
 
     private void Awake()
     {
@@ -27,7 +27,7 @@ public class DungeonExitController : MonoBehaviour
     private void Start()
     {
         leaving = false;
-        f = 0;
+        progress = 0;
     }
 
     private void Update()
@@ -39,21 +39,22 @@ public class DungeonExitController : MonoBehaviour
             if(t <= 0)
             {
                 dungeonController.TransitionToDungeon();
-                f = 1;
+                progress = 1;
                 leaving = false;
             } else
             {
                 // Example: timer 1.5 with 0.5 seconds left gives a fill of 1 - 0.33 = 0.67.
-                f = 1 - (t / timer);
+                progress = 1 - (t / timer);
             }
-            fill.fillAmount = f;
+            fill.fillAmount = progress;
         }
     }
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        // Any collider entering resets f, but the image only redraws while the player is leaving.
-        f = 0;
+        // Any collider entering resets progress, but the image only redraws while the player is
+        // leaving.
+        progress = 0;
         if (other.gameObject == player)
         {
             t = timer;
@@ -70,7 +71,7 @@ public class DungeonExitController : MonoBehaviour
             t = timer;
             leaving = false;
         }
-        f = 0;
-        fill.fillAmount = f;
+        progress = 0;
+        fill.fillAmount = progress;
     }
 }

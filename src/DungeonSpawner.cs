@@ -64,29 +64,29 @@ public class DungeonSpawner : MonoBehaviour
 
     private void SpawnEnemies()
     {
-        GameObject GO = null;
+        GameObject prefab = null;
 
-        foreach (Transform barrier in enemySpawnWrap)
+        foreach (Transform spawnPoint in enemySpawnWrap)
         {
-            GameObject bar = barrier.GetComponent<DungeonBarrier>().barrier;
-            bar.SetActive(true);
+            GameObject barrier = spawnPoint.GetComponent<DungeonBarrier>().barrier;
+            barrier.SetActive(true);
 
             float enemyType = Random.Range(0.0f, 1.0f);
             // Roughly an even split between beasts and slimes.
             if (enemyType < 0.50)
             {
-                GO = beastPF;
+                prefab = beastPF;
             }
             else
             {
-                GO = slimePF;
+                prefab = slimePF;
             }
 
-            Vector3 pos = barrier.position;
-            GameObject spawnedObject = Instantiate(GO, pos, Quaternion.identity, enemyWrap);
+            Vector3 pos = spawnPoint.position;
+            GameObject spawnedObject = Instantiate(prefab, pos, Quaternion.identity, enemyWrap);
             RandomEncounter re = spawnedObject.GetComponent<RandomEncounter>();
             re.player = player.gameObject;
-            re.destroyBarrierOnDeath = bar;
+            re.destroyBarrierOnDeath = barrier;
             // A non-mover never has its velocity driven, and touching it starts combat in place
             // instead of a dungeon transition.
             re.mover = false;

@@ -64,16 +64,16 @@ public class EncounterController : MonoBehaviour
 
     public void SpawnEncounters()
     {
-        GameObject GO = null;
+        GameObject prefab = null;
         for(int i = 0; i < 3; i++)
         {
             float enemyType = Random.Range(0.0f, 1.0f);
             if(enemyType < 0.50)
             {
-                GO = beastPF;
+                prefab = beastPF;
             } else
             {
-                GO = slimePF;
+                prefab = slimePF;
             }
 
             float x = 0;
@@ -102,7 +102,7 @@ public class EncounterController : MonoBehaviour
             Vector3 pos = new Vector3(x, y, 0);
             // Parenting to this transform lets EndEncounters find the enemies, and lets
             // RandomEncounter reach this controller through transform.parent.
-            GameObject spawnedObject = Instantiate(GO, pos, Quaternion.identity, transform);
+            GameObject spawnedObject = Instantiate(prefab, pos, Quaternion.identity, transform);
             RandomEncounter re = spawnedObject.GetComponent<RandomEncounter>();
             re.player = player;
             re.StartEncounter();

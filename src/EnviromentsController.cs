@@ -173,45 +173,45 @@ public class EnviromentsController : MonoBehaviour
     /// </summary>
     public void NotifyRegionChange()
     {
-        string name = string.Empty;
+        string displayName = string.Empty;
         switch(EnviromentName)
         {
             default:
                 break;
             case "forest":
-                name = "Arrogania";
+                displayName = "Arrogania";
                 break;
             case "prefator":
-                name = "Arrogania - Prefator";
+                displayName = "Arrogania - Prefator";
                 break;
             case "vanbris":
-                name = "Arrogania - Vanbris Forest";
+                displayName = "Arrogania - Vanbris Forest";
                 break;
             case "leodom":
-                name = "Arrogania - Leodom";
+                displayName = "Arrogania - Leodom";
                 break;
             case "city":
-                name = "Skyarche";
+                displayName = "Skyarche";
                 break;
             case "mtns":
-                name = "Escia Mountain Range";
+                displayName = "Escia Mountain Range";
                 break;
             case "absenti":
-                name = "Escia Mountain Range - Absenti";
+                displayName = "Escia Mountain Range - Absenti";
                 break;
             case "caves":
-                name = "Lidlum Caves";
+                displayName = "Lidlum Caves";
                 break;
             case "lof":
-                name = "Lidlum Caves - The Lake of Fire";
+                displayName = "Lidlum Caves - The Lake of Fire";
                 break;
             case "facility":
-                name = "Lidlum Caves - Abandoned Facility";
+                displayName = "Lidlum Caves - Abandoned Facility";
                 break;
             case "desert":
-                name = "The Infinite Wastes";
+                displayName = "The Infinite Wastes";
                 break;
         }
-        uIManager.PopUp(name, 3, false, true);
+        uIManager.PopUp(displayName, 3, false, true);
     }
 }

@@ -257,21 +257,21 @@ public class GameControl : MonoBehaviour
             // region.
             foreach (string s in collected)
             {
-                GameObject obj = null;
+                GameObject pickUp = null;
                 foreach (GameObject go in PickUpObjects)
                 {
                   if(go.name == s)
                   {
-                      obj = go;
+                      pickUp = go;
                       break;
                   }
                 }
                 
-                if (obj != null)
+                if (pickUp != null)
                 {
-                    if(obj.GetComponent<PickUpRegion>() != null)
+                    if(pickUp.GetComponent<PickUpRegion>() != null)
                     {
-                        switch (obj.GetComponent<PickUpRegion>().region)
+                        switch (pickUp.GetComponent<PickUpRegion>().region)
                         {
                             case Region.Caves:
                                 CavesC++;
@@ -294,21 +294,21 @@ public class GameControl : MonoBehaviour
                     }
                     else
                     {
-                        Debug.Log(obj.name);
+                        Debug.Log(pickUp.name);
                     }
                     
                     // Collected pickups are hidden so they cannot be picked up twice.
-                    obj.SetActive(false);
-                    if (!LoreViewed.Contains(obj.name))
+                    pickUp.SetActive(false);
+                    if (!LoreViewed.Contains(pickUp.name))
                     {
                         // Pickups whose grandparent is named Mats get no lore unlock; for others
                         // this needs a parent and grandparent and a LoreInteraction component.
-                        if(obj.transform.parent.parent.gameObject.name != "Mats")
-                        obj.GetComponent<LoreInteraction>().LoreUnlocked();
+                        if(pickUp.transform.parent.parent.gameObject.name != "Mats")
+                        pickUp.GetComponent<LoreInteraction>().LoreUnlocked();
                     }
                     else
                     {
-                        obj.GetComponent<LoreInteraction>().LoreUnlockedAndRead();
+                        pickUp.GetComponent<LoreInteraction>().LoreUnlockedAndRead();
                     }
                 }
             }

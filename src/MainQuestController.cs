@@ -4,7 +4,7 @@ public class MainQuestController : MonoBehaviour
 {
 
     private GameObject prev = null;
-    private int i = 0;
+    private int childIndex = 0;
 
     /// <summary>
     /// Shows each uncollected quest once the one before it is collected; the first child is always
@@ -12,17 +12,18 @@ public class MainQuestController : MonoBehaviour
     /// </summary>
     void Update()
     {
-        i = 0;
+        childIndex = 0;
         foreach (Transform child in transform)
         {
-            if (!(GameControl.control.collected.Contains(child.gameObject.name)))
+            if (!GameControl.control.collected.Contains(child.gameObject.name))
             {
                 if (prev != null)
                 {
-                    if (!(GameControl.control.collected.Contains(prev.name)))
+                    if (!GameControl.control.collected.Contains(prev.name))
                     {
-                        // i is never 0 when prev is set, so this branch always hides the child.
-                        if (i == 0)
+                        // On the first child, prev still holds last frame's last child, so the
+                        // first child is always shown.
+                        if (childIndex == 0)
                         {
                             child.gameObject.SetActive(true);
                         }
@@ -41,7 +42,7 @@ public class MainQuestController : MonoBehaviour
                     child.gameObject.SetActive(true);
                 }
             }
-            i++;
+            childIndex++;
             // prev is not reset between frames, so on the first child it still holds the last
             // child from the previous frame.
             prev = child.gameObject;

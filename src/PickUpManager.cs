@@ -207,12 +207,12 @@ public class PickUpManager : MonoBehaviour
     /// </summary>
     private int[] GetButtonOrder(int num)
     {
-        int[] gets = new int[num];
+        int[] directions = new int[num];
         for (int i = 0; i < num; i++)
         {
-            gets[i] = UnityEngine.Random.Range(0, 4);
+            directions[i] = UnityEngine.Random.Range(0, 4);
         }
-        return gets;
+        return directions;
     }
 
     /// <summary>
@@ -296,7 +296,7 @@ public class PickUpManager : MonoBehaviour
 
 
         //zoom vars
-        float CurrentCamPos = cam.GetComponent<Camera>().orthographicSize;
+        float currentCamSize = cam.GetComponent<Camera>().orthographicSize;
         float zoomDest = cam.GetComponent<Camera>().orthographicSize + ZoomAmount;
 
         while (done == false)
@@ -415,13 +415,13 @@ public class PickUpManager : MonoBehaviour
                 {
                     
 
-                    GameObject arrowNum = arrowPanel.transform.GetChild(cur).gameObject;
+                    GameObject currentArrow = arrowPanel.transform.GetChild(cur).gameObject;
                     cur++;
 
                     AkSoundEngine.PostEvent("pu_correct_fix", gameObject);
                     AkSoundEngine.PostEvent("pu_correct", gameObject);
 
-                    Animator anim = arrowNum.gameObject.GetComponent<Animator>();
+                    Animator anim = currentArrow.gameObject.GetComponent<Animator>();
                     anim.SetBool("fade", true);
 
 
@@ -487,7 +487,7 @@ public class PickUpManager : MonoBehaviour
                                 // not the current size. zoomDest was captured when the challenge
                                 // began.
                                 cam.GetComponent<Camera>().orthographicSize = Mathf.Lerp(CameraSizeStart, zoomDest, Mathf.Sin(time * (Mathf.PI) * 0.5f));
-                                CurrentCamPos = cam.GetComponent<Camera>().orthographicSize;
+                                currentCamSize = cam.GetComponent<Camera>().orthographicSize;
                                 yield return null;
                             }
 
@@ -501,11 +501,11 @@ public class PickUpManager : MonoBehaviour
                                 time += ZoomRate * Time.deltaTime;
                                 NormalizedValue = Mathf.Lerp(1f, 0.0f, Mathf.Sin(time * (Mathf.PI) * 0.5f));
                                 AkSoundEngine.SetRTPCValue("CameraZoom", NormalizedValue);
-                                // The zoom out lerps from CurrentCamPos, which is rewritten every
+                                // The zoom out lerps from currentCamSize, which is rewritten every
                                 // frame, so each step starts from the last one and the approach is
                                 // faster than a plain sine.
-                                cam.GetComponent<Camera>().orthographicSize = Mathf.Lerp(CurrentCamPos, CameraSizeStart, Mathf.Sin(time * (Mathf.PI) * 0.5f));
-                                CurrentCamPos = cam.GetComponent<Camera>().orthographicSize;
+                                cam.GetComponent<Camera>().orthographicSize = Mathf.Lerp(currentCamSize, CameraSizeStart, Mathf.Sin(time * (Mathf.PI) * 0.5f));
+                                currentCamSize = cam.GetComponent<Camera>().orthographicSize;
                                 yield return null;
                             }
                         }
@@ -631,7 +631,7 @@ public class PickUpManager : MonoBehaviour
 
         float winning = 0f;
         float losing = 0f;
-        float CL = 0f;
+        float meterFill = 0f;
         // num sets the difficulty both ways: goal = FishingTime * num and fail = FishingTime * (8
         // - num). With FishingTime 2 and num 3, that is 6 seconds on target to win or 10 seconds
         // off to lose. A num of 8 or more makes fail zero or negative, so the first frame off
@@ -662,7 +662,7 @@ public class PickUpManager : MonoBehaviour
 
         //For resetting the bar each time the fish has reached its goal
         Vector3 FMPvector = new Vector3(BarWidth / 2, 0, 0);
-        AkSoundEngine.SetRTPCValue("FishingMeter", CL);
+        AkSoundEngine.SetRTPCValue("FishingMeter", meterFill);
         AkSoundEngine.SetSwitch("pickup_type", other.transform.parent.gameObject.name, gameObject);
         AkSoundEngine.PostEvent("pu_loop", gameObject);
 
@@ -686,12 +686,12 @@ public class PickUpManager : MonoBehaviour
             }
 
 
-            float _hor = Input.GetAxis("Horizontal");
-            if(_hor == 0)
+            float horizontal = Input.GetAxis("Horizontal");
+            if(horizontal == 0)
             {
-                _hor = Input.GetAxis("cHorizontal");
+                horizontal = Input.GetAxis("cHorizontal");
             }
-            float FMmoveHorizontal = _hor * PlayerFishingSpeed * Time.deltaTime * 100;
+            float FMmoveHorizontal = horizontal * PlayerFishingSpeed * Time.deltaTime * 100;
 
             FMPvector.x += FMmoveHorizontal;
 
@@ -740,14 +740,14 @@ public class PickUpManager : MonoBehaviour
             FMfish.GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(FMFishPos, FMFishPosRNG, fracJourney);
             FMFishPos = FMfish.gameObject.GetComponent<RectTransform>().anchoredPosition;
 
-            float FMPosSum = FMPvector.x - FMFishPos.x;
-            if (FMPosSum < 0)
+            float FMDistance = FMPvector.x - FMFishPos.x;
+            if (FMDistance < 0)
             {
-                FMPosSum = FMPosSum * -1;
+                FMDistance = FMDistance * -1;
             }
             // The fish counts as caught while its centre is within half the marker's width of the
             // marker's centre.
-            if (HalfP >= FMPosSum)
+            if (HalfP >= FMDistance)
             {
                 winning += Time.deltaTime;
             }
@@ -757,8 +757,8 @@ public class PickUpManager : MonoBehaviour
             }
 
             FMprogress.gameObject.GetComponent<Image>().fillAmount = winning / goal;
-            CL = FMprogress.gameObject.GetComponent<Image>().fillAmount;
-            AkSoundEngine.SetRTPCValue("FishingMeter", CL);
+            meterFill = FMprogress.gameObject.GetComponent<Image>().fillAmount;
+            AkSoundEngine.SetRTPCValue("FishingMeter", meterFill);
 
             float failingleft = losing / fail;
             FMtimer.gameObject.GetComponent<Image>().fillAmount = 1 - failingleft;
@@ -823,18 +823,18 @@ public class PickUpManager : MonoBehaviour
         int mtns = 0;
         int city = 0;
         int i = 0;
-        foreach(Transform cat in transform)
+        foreach(Transform category in transform)
     {
-            foreach (Transform dog in cat)
+            foreach (Transform child in category)
             {
-                if (cat.name == "Mats")
+                if (category.name == "Mats")
                 {
-                    foreach (Transform goat in dog)
+                    foreach (Transform mat in child)
                     {
                         i++;
-                        if (goat.GetComponent<PickUpRegion>() != null)
+                        if (mat.GetComponent<PickUpRegion>() != null)
                         {
-                            switch (goat.GetComponent<PickUpRegion>().region)
+                            switch (mat.GetComponent<PickUpRegion>().region)
                             {
                                 case Region.Caves:
                                     cav++;
@@ -855,16 +855,16 @@ public class PickUpManager : MonoBehaviour
                         }
                         else
                         {
-                            Debug.Log("null: " + goat.name);
+                            Debug.Log("null: " + mat.name);
                         }
                     }
                 }
                 else
                 {
                     i++;
-                    if (dog.GetComponent<PickUpRegion>() != null)
+                    if (child.GetComponent<PickUpRegion>() != null)
                     {
-                        switch (dog.GetComponent<PickUpRegion>().region)
+                        switch (child.GetComponent<PickUpRegion>().region)
                         {
                             case Region.Caves:
                                 cav++;
@@ -885,7 +885,7 @@ public class PickUpManager : MonoBehaviour
                     }
                     else
                     {
-                        Debug.Log(dog.name);
+                        Debug.Log(child.name);
                     }
                 }
             }    
@@ -1077,13 +1077,13 @@ public class PickUpManager : MonoBehaviour
         if (on == true)
         {
             Tracker.GetComponent<Image>().color = glow50;
-            foreach (Transform cat in this.gameObject.transform)
+            foreach (Transform category in this.gameObject.transform)
             {
-                if (cat.gameObject.name == "Mats")
+                if (category.gameObject.name == "Mats")
                 {
-                    foreach (Transform dog in cat)
+                    foreach (Transform group in category)
                     {
-                        foreach (Transform t in dog)
+                        foreach (Transform t in group)
                         {
                             t.GetComponent<SpriteRenderer>().color = glow;
                         }
@@ -1091,7 +1091,7 @@ public class PickUpManager : MonoBehaviour
                 }
                 else
                 {
-                    foreach (Transform t in cat)
+                    foreach (Transform t in category)
                     {
                         t.GetComponent<SpriteRenderer>().color = glow;
                     }
@@ -1101,13 +1101,13 @@ public class PickUpManager : MonoBehaviour
         else
         {
             Tracker.GetComponent<Image>().color = white50;
-            foreach (Transform cat in this.gameObject.transform)
+            foreach (Transform category in this.gameObject.transform)
             {
-                if (cat.gameObject.name == "Mats")
+                if (category.gameObject.name == "Mats")
                 {
-                    foreach (Transform dog in cat)
+                    foreach (Transform group in category)
                     {
-                        foreach (Transform t in dog)
+                        foreach (Transform t in group)
                         {
                             t.GetComponent<SpriteRenderer>().color = white;
                         }
@@ -1115,7 +1115,7 @@ public class PickUpManager : MonoBehaviour
                 }
                 else
                 {
-                    foreach (Transform t in cat)
+                    foreach (Transform t in category)
                     {
                         t.GetComponent<SpriteRenderer>().color = white;
                     }
@@ -1131,14 +1131,14 @@ public class PickUpManager : MonoBehaviour
     /// </summary>
     private void UpdateMQSuccesion()
     {
-        GameObject G = null;
+        GameObject previousQuest = null;
         foreach (Transform child in MainQuestsWrap.transform)
         {
             if (GameControl.control.collected.Contains(child.gameObject.name) == false)
             {
-                if (G != null)
+                if (previousQuest != null)
                 {
-                    if (GameControl.control.collected.Contains(G.name) == false)
+                    if (GameControl.control.collected.Contains(previousQuest.name) == false)
                     {
                         child.gameObject.SetActive(false);
                     }
@@ -1152,9 +1152,9 @@ public class PickUpManager : MonoBehaviour
                     child.gameObject.SetActive(true);
                 }
             }
-            // G always holds the previous sibling, collected or not, so a gap in the collected
-            // chain hides every uncollected quest after it.
-            G = child.gameObject;
+            // previousQuest always holds the previous sibling, collected or not, so a gap in the
+            // collected chain hides every uncollected quest after it.
+            previousQuest = child.gameObject;
         }
     }
 }

@@ -67,16 +67,16 @@ public class RandomEncounter : MonoBehaviour
         {
             if (other.gameObject == player)
             {
-                Rigidbody2D rb2d = player.GetComponent<Rigidbody2D>();
+                Rigidbody2D playerRb = player.GetComponent<Rigidbody2D>();
                 if (mover)
                 {
-                    rb2d.velocity = Vector3.zero;
+                    playerRb.velocity = Vector3.zero;
                         transform.parent.GetComponent<EncounterController>().GoToDungeon(difficulty);
                 } else
                 {
                     // Reverses the player's incoming direction and scales it to the player's
                     // speed. Example: velocity (3,0) at speed 5 gives (-5,0).
-                    Vector2 prevDirection = -rb2d.velocity.normalized * player.GetComponent<PlayerController>().speed;
+                    Vector2 prevDirection = -playerRb.velocity.normalized * player.GetComponent<PlayerController>().speed;
                         CombatController cc = transform.parent.GetComponent<CombatController>();
                         StartCoroutine(cc.Combat(HP, prevDirection, gameObject));
                 }
@@ -125,9 +125,9 @@ public class RandomEncounter : MonoBehaviour
                 direction = diff.normalized;
             } else
             {
-                float numb = Random.Range(0.0f, 1.0f);
+                float roll = Random.Range(0.0f, 1.0f);
                 // Within range there is a 25% chance to head at the player anyway.
-                if (numb < 0.25)
+                if (roll < 0.25)
                 {
                     direction = diff.normalized;
                 }

@@ -11,7 +11,7 @@ public class TakeDamage : MonoBehaviour
 
     public void InitiateBlink()
     {
-        GameObject pref = Instantiate(blink, this.gameObject.transform, false);
-        pref.GetComponent<SpriteRenderer>().sprite = blinkType;
+        GameObject blinkInstance = Instantiate(blink, this.gameObject.transform, false);
+        blinkInstance.GetComponent<SpriteRenderer>().sprite = blinkType;
     }
 }

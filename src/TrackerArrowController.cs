@@ -46,19 +46,19 @@ public class TrackerArrowController : MonoBehaviour
     {
         if(trackerOn && TrackTo)
         {
-            bool secondEnding = true;
-            // The arrow is shown only while secondEnding stays true.
+            bool showTracker = true;
+            // The arrow is shown only while showTracker stays true.
             if (GameControl.control.Achievements.Contains("Triple Digits") && !GameControl.control.NewGamePlus)
             {
-                secondEnding = false;
+                showTracker = false;
             }
             // A null BossesDefeated skips this check, as it does in IsCompleted for "Bosses".
             if (GameControl.control.BossesDefeated != null && GameControl.control.BossesDefeated.Count == 48)
             {
-                secondEnding = false;
+                showTracker = false;
             }
 
-            if (secondEnding)
+            if (showTracker)
             {
                 if (!IsCompleted(TrackTo))
                 {
@@ -118,15 +118,15 @@ public class TrackerArrowController : MonoBehaviour
                         {
                             arrow.SetActive(true);
                             var heading = closest.position - transform.position;
-                            RectTransform r = arrow.GetComponent<RectTransform>();
-                            Rect rr = arrowcontainer.GetComponent<RectTransform>().rect;
+                            RectTransform arrowRect = arrow.GetComponent<RectTransform>();
+                            Rect containerRect = arrowcontainer.GetComponent<RectTransform>().rect;
                             // World offset scaled by 50 into container units and clamped to its
                             // rect; an item 10 units to the right gives x = 500, then clamped to
                             // xMax.
-                            Vector3 vv = heading * 50;
-                            float x = Mathf.Clamp(vv.x, rr.xMin, rr.xMax);
-                            float y = Mathf.Clamp(vv.y, rr.yMin, rr.yMax);
-                            r.localPosition = new Vector3(x, y);
+                            Vector3 offset = heading * 50;
+                            float x = Mathf.Clamp(offset.x, containerRect.xMin, containerRect.xMax);
+                            float y = Mathf.Clamp(offset.y, containerRect.yMin, containerRect.yMax);
+                            arrowRect.localPosition = new Vector3(x, y);
                         }
                     }
                     else
