@@ -20,7 +20,7 @@ public class AchievementsController : MonoBehaviour
     private TextMeshProUGUI title, description;
     private PickUpManager PUM;
     private UIManager uIManager;
-    private int i;
+    private int newUnlockCount;
     private bool skin;
 
     /// <summary>
@@ -271,13 +271,13 @@ public class AchievementsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks every achievement, counts the new unlocks in i, and shows a single popup for the
-    /// whole batch.
+    /// Checks every achievement, counts the new unlocks in newUnlockCount, and shows a single popup
+    /// for the whole batch.
     /// </summary>
     public void UpdateAchievements(bool mimic = false, bool dungeon = false)
     {
         // The counters are reset on each call so the popup only reflects unlocks from this call.
-        i = 0;
+        newUnlockCount = 0;
         PUM = PUMGO.GetComponent<PickUpManager>();
         uIManager = UIManagerGO.GetComponent<UIManager>();
         skin = false;
@@ -289,7 +289,7 @@ public class AchievementsController : MonoBehaviour
             if (BasicAchievementsDone())
             {
                 GameControl.control.Achievements.Add("Anticlimactic");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_ANTICLIMACTIC");
             }
         }
@@ -307,7 +307,7 @@ public class AchievementsController : MonoBehaviour
                 GameControl.control.Achievements.Add("Triple Digits");
                 // skin marks unlocks that also grant a skin; it changes the popup text.
                 skin = true;
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_TRIPLE");
             }
         }
@@ -322,7 +322,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.FastTravelPoints.Count == 6)
             {
                 GameControl.control.Achievements.Add("Environment Skipper");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_ENVIRONMENT");
             }
         }
@@ -342,7 +342,7 @@ public class AchievementsController : MonoBehaviour
                 {
                     ngpNotif.GetComponent<NewGamePlusNotif>().NGPNotification();
                 }
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_DISTRACTIONS");
             }
         }
@@ -356,7 +356,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.SideQuestsC == PUM.SideQuestsMax)
             {
                 GameControl.control.Achievements.Add("Priorities");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_PRIORITIES");
             }
         }
@@ -370,7 +370,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.LOPointsC == PUM.LOPointsMax)
             {
                 GameControl.control.Achievements.Add("Quintessential");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_QUINTESSENTIAL");
             }
         }
@@ -384,7 +384,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.FishC == PUM.FishMax)
             {
                 GameControl.control.Achievements.Add("The True Experience");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_TRUE");
             }
         }
@@ -399,7 +399,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.RelationshipsC == PUM.RelationshipsMax)
             {
                 GameControl.control.Achievements.Add("Perfect Relationships");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_PERFECT");
             }
         }
@@ -413,7 +413,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.BeaconsC == PUM.BeaconsMax)
             {
                 GameControl.control.Achievements.Add("What A View");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_VIEW");
             }
         }
@@ -427,7 +427,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.LegendaryWepsC == PUM.LegendaryWepsMax)
             {
                 GameControl.control.Achievements.Add("Legendary");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_LEGENDARY");
             }
         }
@@ -441,7 +441,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.FortressesC == PUM.FortressesMax)
             {
                 GameControl.control.Achievements.Add("Impossible Odds");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_IMPOSSIBLE");
             }
         }
@@ -455,7 +455,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.FeathersC == PUM.FeathersMax)
             {
                 GameControl.control.Achievements.Add("Jump Quest Master");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_JUMP");
             }
         }
@@ -469,7 +469,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.MasksC == PUM.MasksMax)
             {
                 GameControl.control.Achievements.Add("Mask Collector");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_MASK");
             }
         }
@@ -483,7 +483,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.HerptilesC == PUM.HerptilesMax)
             {
                 GameControl.control.Achievements.Add("The Best Animals");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_ANIMALS");
             }
         }
@@ -499,7 +499,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.LoreViewed.Count - bossEntriesViewed + PUM.MatsMax == PUM.PickUpTotal)
             {
                 GameControl.control.Achievements.Add("!");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_READ");
             }
         }
@@ -515,7 +515,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.Level == 100)
             {
                 GameControl.control.Achievements.Add("For The Grind");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_GRIND");
             }
         }
@@ -529,7 +529,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.TreeOneSP == 40)
             {
                 GameControl.control.Achievements.Add("Power Creep");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_POWER");
             }
         }
@@ -543,7 +543,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.TreeTwoSP == 40)
             {
                 GameControl.control.Achievements.Add("Exploitable");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_EXPLOITABLE");
             }
         }
@@ -557,7 +557,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.TreeThreeSP == 40)
             {
                 GameControl.control.Achievements.Add("Master of Loading Screens");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_MASTER");
             }
         }
@@ -571,7 +571,7 @@ public class AchievementsController : MonoBehaviour
             if (GameControl.control.TreeThreeSP == 40 && GameControl.control.TreeTwoSP == 40 && GameControl.control.TreeOneSP == 40)
             {
                 GameControl.control.Achievements.Add("Counterfeit Decisions");
-                i++;
+                newUnlockCount++;
                 UnlockSteamAchievement("ACH_COUNTERFEIT");
             }
         }
@@ -587,52 +587,52 @@ public class AchievementsController : MonoBehaviour
             {
                 GameControl.control.Achievements.Add("Farewell to a Legend");
                 skin = true;
-                i++;
+                newUnlockCount++;
             }
 
             if (GameControl.control.Achievements.Contains("More Than Enough") == false && GameControl.control.MonstersDefeated > 499)
             {
                 GameControl.control.Achievements.Add("More Than Enough");
-                i++;
+                newUnlockCount++;
             }
 
             if (GameControl.control.Achievements.Contains("Fan of Numbers") == false && GameControl.control.Attack == 99)
             {
                 GameControl.control.Achievements.Add("Fan of Numbers");
                 skin = true;
-                i++;
+                newUnlockCount++;
             }
 
             // mimic and dungeon come from the caller, since no stored counter tracks these events.
             if (GameControl.control.Achievements.Contains("Trust No Object") == false && mimic)
             {
                 GameControl.control.Achievements.Add("Trust No Object");
-                i++;
+                newUnlockCount++;
             }
 
             if (GameControl.control.Achievements.Contains("Are All Of These A Circle?") == false && dungeon)
             {
                 GameControl.control.Achievements.Add("Are All Of These A Circle?");
-                i++;
+                newUnlockCount++;
             }
 
             // Unlike "!", boss entries count here, added through bossTotal on the right-hand side.
             if (GameControl.control.Achievements.Contains("It Wasn't Funny The First Time") == false && GameControl.control.LoreViewed.Count + PUM.MatsMax == PUM.PickUpTotal + bossTotal)
             {
                 GameControl.control.Achievements.Add("It Wasn't Funny The First Time");
-                i++;
+                newUnlockCount++;
             }
 
         }
 
-        if (i > 0)
+        if (newUnlockCount > 0)
         {
             // A skin message takes priority over the single or plural message.
             if (skin)
             {
                 uIManager.PopUp("Achievements and Skin Unlocked!", 0, false, false);
             }
-            else if (i == 1)
+            else if (newUnlockCount == 1)
             {
                 uIManager.PopUp("Achievement Unlocked!", 0, false, false);
             }
@@ -649,17 +649,17 @@ public class AchievementsController : MonoBehaviour
     /// </summary>
     private bool BasicAchievementsDone()
     {
-        bool b = false;
-        string[] strArray = new string[]{"Counterfeit Decisions", "Master of Loading Screens", "Exploitable", "Power Creep", "For The Grind", "!", "The Best Animals", "Mask Collector", "Jump Quest Master", "Impossible Odds", "Legendary", "What A View", "Perfect Relationships", "The True Experience", "Priorities", "Quintessential", "Environment Skipper", "No More Distractions", "Triple Digits"};
+        bool allHeld = false;
+        string[] basicAchievements = new string[]{"Counterfeit Decisions", "Master of Loading Screens", "Exploitable", "Power Creep", "For The Grind", "!", "The Best Animals", "Mask Collector", "Jump Quest Master", "Impossible Odds", "Legendary", "What A View", "Perfect Relationships", "The True Experience", "Priorities", "Quintessential", "Environment Skipper", "No More Distractions", "Triple Digits"};
         int index = 0;
-        foreach (string tester in strArray)
+        foreach (string achievement in basicAchievements)
         {
             index++;
-            if (GameControl.control.Achievements.Contains(tester) == true)
+            if (GameControl.control.Achievements.Contains(achievement) == true)
             {
                 if (index == 19)
                 {
-                    b = true;
+                    allHeld = true;
                 }
             }
             else
@@ -667,7 +667,7 @@ public class AchievementsController : MonoBehaviour
                 break;
             }
         }
-        return b;
+        return allHeld;
     }
 
     /// <summary>

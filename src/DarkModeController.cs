@@ -9,16 +9,17 @@ using UnityEngine;
 public class DarkModeController : MonoBehaviour
 {
     public GameObject text;
-    private int S;
+    private int messageIndex;
     public void ShowDMText()
     {
-        // S starts at 0, so the first press shows message 1 and the fourth press wraps back to it.
-        S++;
-        if(S > 3)
+        // messageIndex starts at 0, so the first press shows message 1 and the fourth press wraps
+        // back to it.
+        messageIndex++;
+        if(messageIndex > 3)
         {
-            S = 1;
+            messageIndex = 1;
         }
-        switch(S)
+        switch(messageIndex)
         {
             case 1:
                 text.GetComponent<TMPro.TextMeshProUGUI>().SetText("Sorry, something is stopping this from being disabled.");

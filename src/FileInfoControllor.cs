@@ -96,9 +96,9 @@ public class FileInfoControllor : MonoBehaviour
                     if (!exists)
                     {
                         // Make a game object
-                        var newSprite = GameObject.Instantiate(cheivoPre, chievos.transform, false);
-                        newSprite.name = ach;
-                        newSprite.GetComponent<Image>().sprite = AchievementsGO.GetComponent<AchievementsController>().GetAchievementSprite(ach);
+                        var icon = GameObject.Instantiate(cheivoPre, chievos.transform, false);
+                        icon.name = ach;
+                        icon.GetComponent<Image>().sprite = AchievementsGO.GetComponent<AchievementsController>().GetAchievementSprite(ach);
                     }
                 }
             }

@@ -24,8 +24,8 @@ public class HeaderButtonBusy : MonoBehaviour
         }
     }
 
-    public void InteractableToggle(bool t)
+    public void InteractableToggle(bool interactable)
     {
-        btn.interactable = t;
+        btn.interactable = interactable;
     }
 }

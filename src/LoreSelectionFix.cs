@@ -57,26 +57,26 @@ public class LoreSelectionFix : MonoBehaviour
         {
             int sIndex = this.transform.parent.GetSiblingIndex();
             // Takes the group just above this one, so sIndex must be at least 1.
-            Transform parentOfGameObject = this.transform.parent.parent.GetChild(sIndex - 1);
+            Transform previousGroup = this.transform.parent.parent.GetChild(sIndex - 1);
             
-            Debug.Log(parentOfGameObject.name);
+            Debug.Log(previousGroup.name);
 
-            bool interactable = false;
+            bool found = false;
             
-            Transform parent = parentOfGameObject.GetChild(1);
+            Transform previousEntries = previousGroup.GetChild(1);
             // Scans from the bottom so the lowest interactable child of the previous group is
             // chosen.
-            for (int i = parent.childCount - 1; i >= 0; i--) {
-                Transform child = parent.GetChild(i);
+            for (int i = previousEntries.childCount - 1; i >= 0; i--) {
+                Transform child = previousEntries.GetChild(i);
                 if (child.GetComponent<Button>().interactable)
                 {
                     nextSelected = child.gameObject;
-                    interactable = true;
+                    found = true;
                     break;
                 } 
             }
-            if (!interactable) {
-                nextSelected = parentOfGameObject.GetChild(0).gameObject;
+            if (!found) {
+                nextSelected = previousGroup.GetChild(0).gameObject;
             }
 
         }

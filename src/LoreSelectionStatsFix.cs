@@ -76,23 +76,23 @@ public class LoreSelectionStatsFix : MonoBehaviour
         {
             int sIndex = previous.transform.parent.GetSiblingIndex();
             // The previous sibling group is used, so the group holding previous must not be first.
-            Transform parentOfGameObject = previous.transform.parent.parent.GetChild(sIndex - 1);
-            bool interactable = false;
+            Transform previousGroup = previous.transform.parent.parent.GetChild(sIndex - 1);
+            bool found = false;
             
             // Child 1 of a group holds its buttons and child 0 is the group header used as the
             // fallback.
-            Transform parent = parentOfGameObject.GetChild(1);
-            for (int i = parent.childCount - 1; i >= 0; i--) {
-                Transform child = parent.GetChild(i);
+            Transform previousEntries = previousGroup.GetChild(1);
+            for (int i = previousEntries.childCount - 1; i >= 0; i--) {
+                Transform child = previousEntries.GetChild(i);
                 if (child.GetComponent<Button>().interactable)
                 {
                     nextSelected = child.gameObject;
-                    interactable = true;
+                    found = true;
                     break;
                 } 
             }
-            if (!interactable) {
-                nextSelected = parentOfGameObject.GetChild(0).gameObject;
+            if (!found) {
+                nextSelected = previousGroup.GetChild(0).gameObject;
             }
 
         }

@@ -108,23 +108,23 @@ public class NewGameIntroController : MonoBehaviour
         AkSoundEngine.PostEvent("menu_main", this.gameObject);
     }
 
-    public void LoadToLevelMM(int level)
+    public void LoadToLevelMM(int file)
     {
-        FileInfo tempFile = GameControl.control.ViewFileInfo(level);
+        FileInfo tempFile = GameControl.control.ViewFileInfo(file);
         // Mode 1 is a normal load and mode 2 is New Game Plus, which needs the DLC.
-        int intNG = 1;
+        int mode = 1;
 
         if (tempFile.NewGamePlus)
         {
-            intNG = 2;
+            mode = 2;
         }
 
-        if (intNG == 2 && !GameControl.control.HasDLC) {
+        if (mode == 2 && !GameControl.control.HasDLC) {
             // Instead of loading a New Game Plus save without the DLC, a notice is shown.
             missingDLC.SetActive(true);
         }
         else {
-            LevelManager.lm.LoadToLevel(level, intNG);
+            LevelManager.lm.LoadToLevel(file, mode);
         }
         
     }

@@ -7,11 +7,11 @@ using UnityEngine;
 
 public class NewGamePlusCheck : MonoBehaviour
 {
-    private bool active;
+    private bool ngpSaveFound;
 
     private void Start()
     {
-        active = false;
+        ngpSaveFound = false;
         // Checks save slots 1 to 3, skipping files whose Achievements is null.
         for(int i = 1; i < 4; i++)
         {
@@ -20,7 +20,7 @@ public class NewGamePlusCheck : MonoBehaviour
             {
                 if(fi.Achievements.Contains("No More Distractions"))
                 {
-                    active = true;
+                    ngpSaveFound = true;
                     // One matching file is enough to enable the object.
                     break;
                 }
@@ -32,11 +32,11 @@ public class NewGamePlusCheck : MonoBehaviour
     {
         if(GameControl.control.HasDLC)
         {
-            if(gameObject.activeSelf && !active)
+            if(gameObject.activeSelf && !ngpSaveFound)
             {
                 gameObject.SetActive(false);
             }
-            if(!gameObject.activeSelf && active)
+            if(!gameObject.activeSelf && ngpSaveFound)
             {
                 gameObject.SetActive(true);
             }

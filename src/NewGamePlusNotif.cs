@@ -15,21 +15,21 @@ public class NewGamePlusNotif : MonoBehaviour
     /// </summary>
     public void NGPNotification()
     {
-        bool moreThanOneNGP = false;
+        bool anyNGPSave = false;
 
         // only check if you have the DLC
         if (GameControl.control.HasDLC)
         {
             for(int i = 1; i < 4; i++)
             {
-                FileInfo tempfile = (GameControl.control.ViewFileInfo(i));
+                FileInfo tempfile = GameControl.control.ViewFileInfo(i);
                 if (tempfile.NewGamePlus)
                 {
-                    moreThanOneNGP = true;
+                    anyNGPSave = true;
                     break;
                 }
             }
-            if (!moreThanOneNGP)
+            if (!anyNGPSave)
             {
                 anim.SetTrigger("notify");
             }

@@ -23,12 +23,12 @@ public class SelectGameObjectFixer : MonoBehaviour, IPointerEnterHandler, IPoint
         get
         {
             if (_button == null)
-                _button = Get();
+                _button = GetButton();
 
             return _button;
         }
     }
-    private Button Get()
+    private Button GetButton()
     {
         return GetComponent<Button>();
     }

@@ -248,71 +248,70 @@ public class SkinSelectionManager : MonoBehaviour
     private void SkinIndexFixer()
     {
         GetSkinList();
-        // The local color shadows the list field, hence this.color below.
-        string aLetter = string.Empty;
-        string color = string.Empty;
+        string glowLetter = string.Empty;
+        string colorName = string.Empty;
         switch (GameControl.control.Skin)
         {
             case "":
-                aLetter = "w";
-                color = "black";
+                glowLetter = "w";
+                colorName = "black";
                 break;
             case "black_w":
-                aLetter = "w";
-                color = "black";
+                glowLetter = "w";
+                colorName = "black";
                 break;
             case "black_g":
-                aLetter = "g";
-                color = "black";
+                glowLetter = "g";
+                colorName = "black";
                 break;
             case "blue_w":
-                aLetter = "w";
-                color = "blue";
+                glowLetter = "w";
+                colorName = "blue";
                 break;
             case "blue_g":
-                aLetter = "g";
-                color = "blue";
+                glowLetter = "g";
+                colorName = "blue";
                 break;
             case "purple_w":
-                aLetter = "w";
-                color = "purple";
+                glowLetter = "w";
+                colorName = "purple";
                 break;
             case "purple_g":
-                aLetter = "g";
-                color = "purple";
+                glowLetter = "g";
+                colorName = "purple";
                 break;
             case "boss_w":
-                aLetter = "w";
-                color = "boss";
+                glowLetter = "w";
+                colorName = "boss";
                 break;
             case "boss_g":
-                aLetter = "g";
-                color = "boss";
+                glowLetter = "g";
+                colorName = "boss";
                 break;
             default:
-                aLetter = "w";
-                color = "black";
+                glowLetter = "w";
+                colorName = "black";
                 break;
         }
 
-        if (aLetter =="g" && GameControl.control.seBundle == null)
+        if (glowLetter =="g" && GameControl.control.seBundle == null)
         {
-            aLetter = "w";
-            color = "black";
+            glowLetter = "w";
+            colorName = "black";
             // Only this branch rewrites the saved skin; a locked color is corrected in the indices
             // but the stored string is kept.
             GameControl.control.Skin = "black_w";
         }
-        if(!this.color.Contains(color))
+        if(!color.Contains(colorName))
         {
-            color = "black";
+            colorName = "black";
         }
-        if (!glow.Contains(aLetter))
+        if (!glow.Contains(glowLetter))
         {
-            aLetter = "w";
+            glowLetter = "w";
         }
-        cindex = this.color.IndexOf(color);
-        gindex = glow.IndexOf(aLetter);
+        cindex = color.IndexOf(colorName);
+        gindex = glow.IndexOf(glowLetter);
     }
 
     public void CallSkinUpdate()
@@ -322,8 +321,8 @@ public class SkinSelectionManager : MonoBehaviour
         {
             SetSkinsFromDLC();
         }
-        Sprite ss = WhichSkin();
-        SkinDisplay.GetComponent<Image>().sprite = ss;
-        player.GetComponent<PlayerController>().UpdateSkin(ss);
+        Sprite skinSprite = WhichSkin();
+        SkinDisplay.GetComponent<Image>().sprite = skinSprite;
+        player.GetComponent<PlayerController>().UpdateSkin(skinSprite);
     }
 }

@@ -39,13 +39,13 @@ public class SystemMenuManager : MonoBehaviour
         }
     }
 
-    public void OngoingLoad(int leveltoload)
+    public void OngoingLoad(int file)
     {
         FileInfo info;
         // NGM is 1 for a normal file and 2 for a New Game Plus file.
         int NGM = 1;
             
-        info = GameControl.control.ViewFileInfo(leveltoload);
+        info = GameControl.control.ViewFileInfo(file);
         if (info.NewGamePlus)
         {
             NGM = 2;
@@ -66,7 +66,7 @@ public class SystemMenuManager : MonoBehaviour
                 UIManager.GetComponent<UIManager>().ResumeGame();
             }
             //fade out to loading screen
-            LevelManager.lm.LoadToLevel(leveltoload, NGM);
+            LevelManager.lm.LoadToLevel(file, NGM);
         }
     }
 

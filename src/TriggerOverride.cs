@@ -17,14 +17,14 @@ public class TriggerOverride : EventTrigger
                 // then pass through.
                 if (_button == null)
                 {
-                    _button = Get();
+                    _button = GetButton();
                 }
 
                 return _button;
             }
         }
 
-        private Button Get()
+        private Button GetButton()
         {
             return GetComponent<Button>();
         }
